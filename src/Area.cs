@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Area
+{
+	public string Name;
+	public AreaType type;
+	public Sprite ScreenShot;
+	public bool IsLocked;
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SceneSettings
+{
+    public string name;
+    public float start;
+    public float end;
+    public Color color;
+    public GameObject scene;
+}
+
+public class MenuSceneController : MonoBehaviour
+{
+    public MenuUI menu;
+    public SceneSettings[] zones;
+
+    public CarPreview[] carPreview;
+
+    void Awake()
+    {
+        var _keysMenu = menu.keysMenu;
+        _keysMenu.OnVehicleChanged += ChangeCar;
+
+        var _zonesMenu = menu.zonesMenu;
+        _zonesMenu.OnZoneChanged += ChangeZone;
+    }
+
+    void Start()
+    {
+        RenderSettings.fog = false;
+    }
+    
+    public void ChangeCar(Vehicle vehicle)
+    {
+        // Locked vehicles leave the current preview in place.
+        if (vehicle.IsLocked) return;
+
+        for(int i = 0; i < carPreview.Length; i++)
+        {
+            carPreview[i].Show(vehicle.type);
+        }
+    }
+
+    public void ChangeZone(AreaType area)
+    {
+        // zones is indexed by AreaType, so its order must match the enum.
+        SceneSettings _zone = zones[(int)area];
+
+        // Hides every child of the root, including this object if it sits under that root, before
+        // the chosen zone scene is shown.
+        foreach (Transform t in transform.root)
+        {
+            t.gameObject.SetActive(false);
+        }
+
+        _zone.scene.SetActive(true);
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using System;
+
+public class UnityAdvertsManager : MonoBehaviour
+{
+	public enum AdResult
+	{
+        AnotherAdShowing,
+		Finished,
+		Skipped,
+		Failed, NotReady
+	};
+	
+	public enum AdType
+	{
+		InterstitialAd,
+		RewardedVideo
+	};
+	
+	private const string INTEGRATION_ID_INTERSTITIAL = "video";
+	private const string INTEGRATION_ID_REWARDEDVIDEO = "rewardedVideo";
+    private static string integrationID = string.Empty;
+    private static string _strMessageText="...";
+    private static System.Action<bool, AdResult> _onDone;
+    private static bool _isAdShowing;
+	
+	public static void ShowAd(AdType adType, Action<bool, AdResult> onDone)
+	{
+        _onDone = onDone;
+        // The callback is stored before this check, so a rejected request replaces the callback of
+        // the ad already showing.
+        if (_isAdShowing) { if (_onDone != null) _onDone(false, AdResult.AnotherAdShowing); return; }
+		
+		switch(adType)
+		{
+		case AdType.InterstitialAd : integrationID = INTEGRATION_ID_INTERSTITIAL; break;
+		case AdType.RewardedVideo : integrationID = INTEGRATION_ID_REWARDEDVIDEO; break;
+		// Unknown types fall through to an empty integration id.
+		default : integrationID = string.Empty; break;
+		}
+		
+		ShowAdvert(integrationID);
+	}
+
+    static  void ShowAdvert(string integrationID)
+    {
+    }
+    
+    
+}
