@@ -24,11 +24,14 @@ public class Banner : MonoBehaviour
 	
     public void Show()
     {
+        StopAllCoroutines();
+        StartCoroutine(LerpPosition(top, bottom, timeDown));
     }
 
     public void Hide()
 	{
         StopAllCoroutines();
+        StartCoroutine(LerpPosition(bottom, top, timeUp));
     }
 
 	public void HideInstantly()

@@ -31,7 +31,7 @@ public class Collectable : NetworkBehaviour {
 
         ZombieSmashController pship = collision.gameObject.GetComponentInParent<ZombieSmashController>();
 
-        pship.CallCmdKillZombie();
+        pship.CmdKillZombie();
             
         DestroyCollectable();
     }

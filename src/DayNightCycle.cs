@@ -137,9 +137,7 @@ public class DayNightCycle : MonoBehaviour
         StopCoroutine(m_ienumWeather);
         StartCoroutine(m_ienumWeather);
 
-        // Throws if nothing has subscribed to OnSetNight, because the delegate is invoked without
-        // a null check.
-        OnSetNight(s_bNightTime);
+        if (OnSetNight != null) OnSetNight(s_bNightTime);
 
         /* Declare our variables to keep track of time 
            The start, end, and elapsed time variables are declared as floats, as they
@@ -170,6 +168,7 @@ public class DayNightCycle : MonoBehaviour
             UpdateDayLight();
             UpdateSkyColor();
             UpdateTime();
+            UpdateClock(fTime);
 
             yield return new WaitForEndOfFrame();
         }

@@ -36,6 +36,7 @@ public class DisplayObjective : MonoBehaviour
         {
             StartCoroutine(ShowMissionCompleted(nCoins));
             InGameUI.UpdateCoins(nCoins);
+            InsanityBar.s_instance.IncreaseCure(nCoins);
         }
         else
             StartCoroutine(ShowMissionFailedObjective());

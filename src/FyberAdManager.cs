@@ -30,7 +30,7 @@ public class FyberAdManager : MonoBehaviour
         appID = "YOUR_FYBER_APP_ID";
         securityToken = "YOUR_FYBER_SECURITY_TOKEN";
 
-        Settings fyberSettings = Fyber
+        FyberPlugin.Settings fyberSettings = Fyber
            .With(appID)
            .WithSecurityToken(securityToken)
            .Start();

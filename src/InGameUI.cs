@@ -83,10 +83,10 @@ public class InGameUI : MonoBehaviour
                     messageBox.ShowLoadingBar();
                     if (MusicManager.Instance != null)
                     {
-                        MusicManager.Instance.Stop();
+                        MusicManager.Instance.Stop(0.5f);
                     }
                     UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
-                });
+                }, false, null, true);
             });
         }
 

@@ -50,6 +50,7 @@ public class InsanityBar : MonoBehaviour
 				// When the meter empties, the whole root object is disabled, which stops all
 				// coroutines on it.
 				transform.root.gameObject.SetActive (false);
+				GameManager.OnDeath(MISSIONOVER.FUELOUT);
 				break;		
 			}
 		}

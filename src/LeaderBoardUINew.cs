@@ -174,6 +174,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 				}
 			}
 		}
+		StartCoroutine(GetImage(HighScores));
 	}
 
 	/// <summary>

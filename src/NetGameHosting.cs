@@ -160,7 +160,7 @@ public class NetGameHosting : NetworkLobbyManager
 			for ( int i = 0; i < lobbySlots.Length; ++i )
 			{
 				if ( lobbySlots[i] != null )
-					( lobbySlots[i] as LobbyPlayer ).CallRpcUpdateCountdown ( RemainingTime );
+					( lobbySlots[i] as LobbyPlayer ).RpcUpdateCountdown ( RemainingTime );
 			}
 
 			yield return new WaitForSeconds ( 1.0f );
@@ -171,7 +171,7 @@ public class NetGameHosting : NetworkLobbyManager
 		for ( int i = 0; i < lobbySlots.Length; ++i )
 		{
 			if ( lobbySlots[i] != null )
-				( lobbySlots[i] as LobbyPlayer ).CallRpcUpdateCountdown ( 0 );
+				( lobbySlots[i] as LobbyPlayer ).RpcUpdateCountdown ( 0 );
 		}
 
 		ServerChangeScene ( playScene );
@@ -183,7 +183,7 @@ public class NetGameHosting : NetworkLobbyManager
 		NetworkCarController gPlayer = gamePlayer.GetComponent<NetworkCarController> ();
 		// Copies the lobby name onto the car through its synced-field setter so clients receive it
 		// too.
-		gPlayer.Networkm_rPlayerName = lPlayer.m_PlayerName;
+		gPlayer.m_rPlayerName = lPlayer.m_PlayerName;
 		
 		return true;
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using System;
 
 public class UnityAdvertsManager : MonoBehaviour
@@ -44,6 +45,14 @@ public class UnityAdvertsManager : MonoBehaviour
 
     static  void ShowAdvert(string integrationID)
     {
+        if (!Advertisement.IsReady(integrationID)) { if (_onDone != null) _onDone(false, AdResult.NotReady); return; }
+
+        _isAdShowing = true;
+        Advertisement.Show(integrationID, new ShowOptions { resultCallback = result => {
+            _isAdShowing = false;
+            AdResult adResult = result == ShowResult.Finished ? AdResult.Finished : result == ShowResult.Skipped ? AdResult.Skipped : AdResult.Failed;
+            if (_onDone != null) _onDone(adResult == AdResult.Finished, adResult);
+        } });
     }
     
     

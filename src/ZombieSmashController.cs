@@ -46,7 +46,7 @@ public class ZombieSmashController : NetworkBehaviour {
     [Command]
     public void CmdKillZombie()
     {
-        m_nZombiesHit = m_nZombiesHit + 1;
+        OnZombieHit(m_nZombiesHit + 1);
     }
     #endregion
 

@@ -1,0 +1,6 @@
+public enum CarPedal {
+    None,
+    Gas,
+    Reverse,
+    HandBrake
+};

@@ -1,0 +1,9 @@
+/// <summary>
+/// How a run ended, passed to GameManager.OnDeath.
+/// </summary>
+public enum MISSIONOVER {
+    COMPLETED,
+    DROWNED,
+    FAILED,
+    FUELOUT
+};

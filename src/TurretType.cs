@@ -1,0 +1,5 @@
+public enum TurretType {
+    None,
+    BulletTurret,
+    LaserTurret
+};

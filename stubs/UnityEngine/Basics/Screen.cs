@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.Screen: a fixed-size screen, 1280x720 unless SetResolution changes it.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1280;
+		public static int height { get; private set; } = 720;
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
+
+		internal static void ResetStandIn() { width = 1280; height = 720; }
+	}
+}

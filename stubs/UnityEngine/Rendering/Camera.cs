@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.Camera: view settings, Camera.main by tag, and viewport-to-world math from the transform.
+namespace UnityEngine
+{
+	public sealed class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
+
+		/// The first enabled camera on an active object tagged "MainCamera".
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in FindObjectsOfType<Camera>())
+					if (c.enabled && c.CompareTag("MainCamera")) return c;
+				return null;
+			}
+		}
+
+		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
+
+		/// x and y in 0..1 across the view, z the distance in front of the camera.
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float halfHeight = orthographic ? orthographicSize : position.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			Vector3 local = new Vector3((position.x * 2f - 1f) * halfHeight * aspect, (position.y * 2f - 1f) * halfHeight, position.z);
+			return transform.position + transform.rotation * local;
+		}
+	}
+}

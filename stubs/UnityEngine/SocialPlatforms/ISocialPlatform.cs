@@ -1,0 +1,22 @@
+// Stand-in for Unity's social platform interfaces: a platform with its local user, who signs in and has a name and id.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ISocialPlatform
+	{
+		ILocalUser localUser { get; }
+	}
+
+	public interface IUserProfile
+	{
+		string userName { get; }
+		string id { get; }
+	}
+
+	public interface ILocalUser : IUserProfile
+	{
+		void Authenticate(Action<bool> callback);
+		bool authenticated { get; }
+	}
+}
