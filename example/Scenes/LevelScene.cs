@@ -214,7 +214,8 @@ public static class LevelScene
 	{
 		GameObject car = At("PlayerCar", null, 0, 0, 0, "Player");
 		Transform t = car.transform;
-		car.AddComponent<Rigidbody>();
+		// No contact simulation here: the car rests on the ground by its constraints instead.
+		car.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
 		BoxCollider body = Box(Build.Obj("Body", t), new Vector3(0, 0.8f, 0), new Vector3(2, 1.2f, 4));
 		body.tag = "PlayerCollider";
 		BoxCollider front = Box(At("Front", t, 0, 0, 1.6f), new Vector3(0, 0.8f, 0), new Vector3(1.8f, 1f, 0.8f), true);

@@ -4,6 +4,8 @@ using System;
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	[Flags]
+	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 
 	public sealed class Rigidbody : Component
 	{
@@ -16,6 +18,7 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool useGravity = true;
 		public Vector3 centerOfMass;
+		public RigidbodyConstraints constraints;
 
 		void Awake() { Physics.s_bodies.Add(this); }
 
@@ -58,11 +61,20 @@ namespace UnityEngine
 		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
 		public void WakeUp() { }
 
+		// The world axes that constraints freeze (first flag: X; Y and Z follow) lose their motion.
+		Vector3 Frozen(Vector3 v, int xFlag)
+		{
+			int c = (int)constraints;
+			return new Vector3((c & xFlag) != 0 ? 0f : v.x, (c & xFlag * 2) != 0 ? 0f : v.y, (c & xFlag * 4) != 0 ? 0f : v.z);
+		}
+
 		/// Damps, clamps and integrates one step (world-axis angular velocity in radians per second).
 		internal void Integrate(float dt)
 		{
 			velocity *= 1f / (1f + Mathf.Max(0f, drag) * dt);
 			angularVelocity *= 1f / (1f + Mathf.Max(0f, angularDrag) * dt);
+			velocity = Frozen(velocity, 2);
+			angularVelocity = Frozen(angularVelocity, 16);
 			float w = angularVelocity.magnitude;
 			if (w > maxAngularVelocity) { angularVelocity *= maxAngularVelocity / w; w = maxAngularVelocity; }
 			Transform t = transform;
