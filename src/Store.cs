@@ -90,13 +90,13 @@ public class Store : MonoBehaviour, IMenuPage
             // Find returns null and the next line throws.
             var purchasableBoard = transform.Find("Board");
             var coins = purchasableBoard.Find("CoinsTab");
-            var coinsPurchases = coins.GetComponentsInChildren<Purchasable>();
+            var coinsPurchases = coins.GetComponentsInChildren<Purchasable>(true);
             for (int tp = 0; tp < coinsPurchases.Length; ++tp)
             {
                 coinsPurchases[tp].Initialise(InitialisePurchase);
             }
             var zollars = purchasableBoard.Find("ZollarsTab");
-            var zollarsPurchases = zollars.GetComponentsInChildren<Purchasable>();
+            var zollarsPurchases = zollars.GetComponentsInChildren<Purchasable>(true);
             for (int tp = 0; tp < zollarsPurchases.Length; ++tp)
             {
                 zollarsPurchases[tp].Initialise(InitialisePurchase);
@@ -220,11 +220,11 @@ public class Store : MonoBehaviour, IMenuPage
     private void RestorePurchases()
     {
         ProgressData.FinishSync += OnRestoreComplete;
-        PF_Helpers.LoginPlayFab();
             
         MenuUI.Message.txtMessage.text = "restoring purchases...";
         MenuUI.Message.ShowLoadingBar();
         MenuUI.Message.HideButtons();
+        PF_Helpers.LoginPlayFab();
     }
 
     void OnRestoreComplete(bool isSuccessful)

@@ -27,10 +27,8 @@ public class UnityAdvertsManager : MonoBehaviour
 	
 	public static void ShowAd(AdType adType, Action<bool, AdResult> onDone)
 	{
+        if (_isAdShowing) { if (onDone != null) onDone(false, AdResult.AnotherAdShowing); return; }
         _onDone = onDone;
-        // The callback is stored before this check, so a rejected request replaces the callback of
-        // the ad already showing.
-        if (_isAdShowing) { if (_onDone != null) _onDone(false, AdResult.AnotherAdShowing); return; }
 		
 		switch(adType)
 		{

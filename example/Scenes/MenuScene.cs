@@ -210,10 +210,11 @@ public static partial class Scenes
 		Store page = Page<Store>("Store", parent);
 		Transform t = page.transform;
 		page.txtTitle = Make.Text("txtInstruction", t);
-		// Exit and Restore sit under btnRemoveAds, where Store's fallbacks look for them.
+		// Exit and Restore are btnRemoveAds' siblings (the fields are set, so Store's fallbacks, which look under
+		// btnRemoveAds, don't run): hiding Remove ads for a player without ads must not hide them.
 		page.btnRemoveAds = Make.Button("btnRemoveAds", t, "Remove ads");
-		page.btnExit = Make.Button("btnStoreExit", page.btnRemoveAds.transform, "Exit");
-		page.btnRestorePurchases = Make.Button("btnRestorePurchases", page.btnRemoveAds.transform, "Restore purchases");
+		page.btnExit = Make.Button("btnStoreExit", t, "Exit");
+		page.btnRestorePurchases = Make.Button("btnRestorePurchases", t, "Restore purchases");
 		Balances(t, out page.txtDollars, out page.txtCoins);
 		Transform tabs = Make.UI("Tabs", t).transform, board = Make.Image("Board", t).transform;
 		Transform coins = Make.UI("CoinsTab", board).transform, zollars = Make.UI("ZollarsTab", board).transform;
