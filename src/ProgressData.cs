@@ -195,8 +195,8 @@ public class ProgressData : MonoBehaviour {
     }
 
     /// <summary>
-    /// Merge rule: once true locally, the value stays true; otherwise it takes the server's "1". A
-    /// missing key keeps the local value.
+    /// Merge rule: an area stays locked only while both sides have it locked (true locally, "1" on
+    /// the server), so an unlock on either side wins. A missing key keeps the local value.
     /// </summary>
     bool IsUnlocked(bool bCurrentState, string rName, Dictionary<string, UserDataRecord> result)
     {
@@ -206,7 +206,7 @@ public class ProgressData : MonoBehaviour {
 
         bool bLocked = false;
         if (bCurrentState == true
-            || result[rName].Value == "1")
+            && result[rName].Value == "1")
             bLocked = true;
 
         return bLocked;
