@@ -39,6 +39,12 @@ public class GameManager : MonoBehaviour
         OnDeath += OnPlayerDeath;
     }
 
+    void OnDestroy()
+    {
+        // OnDeath is static and outlives the level, so the handler leaves with this object.
+        OnDeath -= OnPlayerDeath;
+    }
+
     void OnPlayerDeath(MISSIONOVER deathBy)
     {
         // Only the first cause ends the run.

@@ -46,6 +46,7 @@ public class InGameUI : MonoBehaviour
     int counterUpdateZollarsText = 0;
 
     IEnumerator blinkingLights = null;
+    UnityAction showTutorial = null;
 
 
     void Awake()
@@ -168,7 +169,7 @@ public class InGameUI : MonoBehaviour
             var money = transform.Find("Money");
             var objective = money.Find("Objective");
 
-            MissionBanner.DisplayBanner += () =>
+            showTutorial = () =>
             {
                 bool missionTutorialShown2 = System.Convert.ToBoolean(PlayerPrefs.GetInt(PP_MissionTutorialShown));
 
@@ -196,6 +197,7 @@ public class InGameUI : MonoBehaviour
                     });
                 }
             };
+            MissionBanner.DisplayBanner += showTutorial;
         }
 
         //LevelProgress
@@ -211,6 +213,19 @@ public class InGameUI : MonoBehaviour
         OnMiniMapFlash += MiniMapFlash;
 
         miniMapOuterGlow.gameObject.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        // The events are static and outlive the level, so this screen's handlers leave with it.
+        Mission.MissionSuccess -= OnMissionSuccess;
+        OnMissionUpdate -= OnMissionUpdated;
+        OnTimeUpdate -= OnTimeUpdated;
+        MissionBanner.DisplayBanner -= showTutorial;
+        ZombieSpawner.ZombieKilled -= OnZombieKilled;
+        UpdateCoins -= OnUpdateCoins;
+        UpdateZollars -= OnUpdateZollars;
+        OnMiniMapFlash -= MiniMapFlash;
     }
 
     void OpenSettings()
