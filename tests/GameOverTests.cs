@@ -17,7 +17,7 @@ public class GameOverTests
 	static void Drown()
 	{
 		GameManager.carTransform.position = new Vector3(0, 0, 170);
-		Engine.Step();
+		World.RunUntil(() => GameManager.Instance.isPlayerDead, 0.5f);
 	}
 
 	[Fact]

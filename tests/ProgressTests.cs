@@ -121,6 +121,7 @@ public class ProgressTests
 		string token = PlayGamesPlatform.Instance.GetAccessToken();
 		string id = null;
 		PlayFabClientAPI.LoginWithGoogleAccount(new LoginWithGoogleAccountRequest { AccessToken = token, CreateAccount = true }, r => id = r.PlayFabId, null);
+		Engine.Step();
 		Vehicle ambulance = new Vehicle(VehicleType.Ambulance, false);
 		ambulance.power = 7;
 		var serverData = new Dictionary<string, string> {
@@ -148,6 +149,7 @@ public class ProgressTests
 		ProgressData.data.dollars = 500;
 		PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = new Dictionary<string, string> { { "LastUpdate", "4000000001" }, { "ZombiesKilled", "120" } } }, null, null);
 		Object.FindObjectOfType<ProgressData>().OnPlayFabAuthSucess();
+		Engine.Step();
 		Assert.Equal(0, ProgressData.data.dollars);
 		Assert.Equal(id, ProgressData.data.PlayFabID);
 		Assert.True(ProgressData.data.IsAreaLocked(AreaType.SHIPYARD));

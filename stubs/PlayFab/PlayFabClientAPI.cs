@@ -1,4 +1,4 @@
-// Stand-in for PlayFab's client API: a session with the in-memory PlayFabServer; answers come at once through the callbacks, with request and customData on the result; no friend lists, so the friend leaderboard holds only the user.
+// Stand-in for PlayFab's client API: a session with the in-memory PlayFabServer; answers come through the callbacks at the end of the frame, with request and customData on the result; no friend lists, so the friend leaderboard holds only the user.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -105,14 +105,14 @@ namespace PlayFab
 
 		static void Fail(ErrorCallback errorCallback, PlayFabErrorCode code, string message, object customData)
 		{
-			if (errorCallback != null) errorCallback(new PlayFabError { HttpCode = code == PlayFabErrorCode.ServiceUnavailable ? 503 : 400, Error = code, ErrorMessage = message, CustomData = customData });
+			if (errorCallback != null) UnityEngine.Engine.Later(() => errorCallback(new PlayFabError { HttpCode = code == PlayFabErrorCode.ServiceUnavailable ? 503 : 400, Error = code, ErrorMessage = message, CustomData = customData }));
 		}
 
 		static void Deliver<T>(ProcessApiCallback<T> callback, T result, object request, object customData) where T : PlayFabResultCommon
 		{
 			result.Request = request;
 			result.CustomData = customData;
-			if (callback != null) callback(result);
+			if (callback != null) UnityEngine.Engine.Later(() => callback(result));
 		}
 	}
 }

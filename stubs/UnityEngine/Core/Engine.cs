@@ -20,6 +20,7 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
 		static int s_loading;
 		static bool s_inFrame;
+		static List<Action> s_later = new List<Action>();
 		static float s_fixedAccumulator;
 		static string s_pendingScene;
 		static AsyncOperation s_pendingOp;
@@ -27,6 +28,9 @@ namespace UnityEngine
 
 		/// stand-in only: exceptions the scripts threw (Unity logs them and goes on).
 		public static readonly List<Exception> exceptions = new List<Exception>();
+
+		/// A service stand-in's answer, delivered at the end of the frame, as a server's reply comes later.
+		internal static void Later(Action answer) { s_later.Add(answer); }
 
 		internal class InvokeEntry { public string method; public float at; public float repeat; }
 
@@ -446,6 +450,7 @@ namespace UnityEngine
 				ForEachActive("LateUpdate");
 				ResumeCoroutines(o => ((Coroutine)o).m_wait is WaitForEndOfFrame);
 				ProcessDestroys();
+				foreach (Action a in s_later.ToArray()) { s_later.Remove(a); try { a(); } catch (Exception e) { Report(e); } }
 				Input.EndFrame();
 			}
 			finally { s_inFrame = false; }
@@ -497,6 +502,7 @@ namespace UnityEngine
 		public static void Reset(string persistentDataPath, params Assembly[] gameAssemblies)
 		{
 			foreach (GameObject go in s_objects.ToArray()) go.m_destroyed = true;
+			s_later.Clear();
 			s_objects.Clear(); s_startQueue.Clear(); s_coroutines.Clear(); s_invokers.Clear(); s_destroyQueue.Clear();
 			exceptions.Clear();
 			s_loading = 0; s_inFrame = false; s_fixedAccumulator = 0f; s_pendingScene = null; s_pendingOp = null;
