@@ -73,6 +73,9 @@ public class Runner
 		Transform car = GameManager.carTransform;
 		if (car != null && car.gameObject.activeInHierarchy)
 			sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "  car: position ({0:0.0}, {1:0.0}, {2:0.0}) heading {3:0}\n", car.position.x, car.position.y, car.position.z, car.eulerAngles.y);
+		CarControllerNew controller = car != null ? car.GetComponent<CarControllerNew>() : null;
+		if (controller != null && UnityEngine.Object.FindObjectOfType<DayNightCycle>() != null)
+			sb.AppendFormat("  world: clock {0} ({1}), fog {2}, headlights {3}\n", DayNightCycle.GetCurTime, DayNightCycle.IsNight() ? "night" : "day", (Color32)RenderSettings.fogColor, controller.spotLights.activeSelf ? "on" : "off");
 		return sb.ToString();
 	}
 

@@ -28,6 +28,12 @@ public class Combos : MonoBehaviour
         ZombieSpawner.ZombieKilled += OnZombieKilled;
     }
 
+    private void OnDestroy()
+    {
+        // ZombieKilled is static and outlives the level, so the handler leaves with this object.
+        ZombieSpawner.ZombieKilled -= OnZombieKilled;
+    }
+
     void OnZombieKilled()
     {
         m_nZombiesKilled++;

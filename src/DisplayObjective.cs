@@ -30,6 +30,12 @@ public class DisplayObjective : MonoBehaviour
         showText = new UnityAction<string>(OnShowText);
     }
 
+    void OnDestroy()
+    {
+        // MissionSuccess is static and outlives the level, so the handler leaves with this object.
+        Mission.MissionSuccess -= MissionSuccess;
+    }
+
     void MissionSuccess(bool bSucess, int nCoins)
     {
         if (bSucess)

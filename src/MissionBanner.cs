@@ -6,7 +6,7 @@ public class MissionBanner : MonoBehaviour
 {
     /// <summary>
     /// Static hook that other code calls to show the banner. Every banner's Awake adds itself here
-    /// and nothing removes it.
+    /// and its OnDestroy removes it.
     /// </summary>
     public static UnityAction DisplayBanner;
 
@@ -37,8 +37,13 @@ public class MissionBanner : MonoBehaviour
         m_txtCoins = textparent.FindChild("txtCoins").GetComponent<Text>();
         m_txtDecription = textparent.FindChild("txtDescription").GetComponent<Text>();
         // Static hook that other code calls to show the banner. Every banner's Awake adds itself
-        // here and nothing removes it.
+        // here and its OnDestroy removes it.
         DisplayBanner += ShowBanner;
+    }
+
+    void OnDestroy()
+    {
+        DisplayBanner -= ShowBanner;
     }
 
     public void ShowBanner()

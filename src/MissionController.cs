@@ -78,6 +78,14 @@ public class MissionController : MonoBehaviour {
         ZombieSpawner.ZombieKilled += OnZombieKilled;
     }
 
+    void OnDestroy() {
+        // The events are static and outlive the level, so this controller's handlers leave with it.
+        PrepareNextMission -= OnPrepareNextMission;
+        StartNextMission -= OnStartNextMission;
+        ResetMissions -= OnResetMissions;
+        ZombieSpawner.ZombieKilled -= OnZombieKilled;
+    }
+
     void OnResetMissions() {
         m_nextMission = null;
         m_currentMission = null;   

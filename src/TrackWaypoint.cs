@@ -26,7 +26,7 @@ public class TrackWaypoint : Waypoint
 
 	public void Show(Transform nextTarget = null)
 	{
-        Show();
+        base.Show();
         this.nextTarget = nextTarget;
 
 		if(nextTarget != null)

@@ -83,7 +83,7 @@ public class Zombie : MonoBehaviour
 			wanderArea = wA.transform;
 		}
         
-        // Subscribes for the object lifetime and nothing here unsubscribes.
+        // Subscribes for the object lifetime; OnDestroy unsubscribes.
         GameManager.OnDeath += OnDeath;
         SetZombieSpeed (zombieState);
         marker.gameObject.SetActive(false);
@@ -399,6 +399,8 @@ public class Zombie : MonoBehaviour
 				if(!GameManager.Instance.isPlayerDead && impactForce > 1200.0f)
 				{
 				    Die (collision.gameObject.GetComponent<Rigidbody>().velocity.magnitude);
+				    // The hit pushes the car back, against the contact normal.
+				    collision.gameObject.GetComponent<CarControllerNew>().ApplyForceToCarAtPoint(-collision.contacts[0].normal * impactForce, collision.contacts[0].point);
 				}				
 			}else
 			{
@@ -409,6 +411,12 @@ public class Zombie : MonoBehaviour
 	#endregion Collision
 
 	#region EVENT_METHODS
+	void OnDestroy()
+	{
+		// OnDeath is static and outlives the level, so the handler leaves with this zombie.
+		GameManager.OnDeath -= OnDeath;
+	}
+
 	void OnDeath(MISSIONOVER deathBy)
 	{
 		// Zombies keep going for five seconds after the player dies before being removed.

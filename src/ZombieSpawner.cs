@@ -105,6 +105,15 @@ public class ZombieSpawner : MonoBehaviour
         return zombie;
     }
 
+    void OnDestroy()
+    {
+        // The events are static and outlive the level, so this level's handlers leave with it.
+        ZombieKilled -= OnZombieKilled;
+        GarageManager.OnInsideGarage -= OnInsideGarage;
+        foreach (Zombie zombie in zombies)
+            GarageManager.OnInsideGarage -= zombie.OnInsideGarage;
+    }
+
     void OnZombieKilled()
     {
         zombiesKilled++;

@@ -19,6 +19,8 @@ public static class World
 		Log.Clear();
 		Runner runner = new Runner();
 		runner.Start(scene, Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		// The same random draws each run, so a test's world is the same each time.
+		UnityEngine.Random.InitState(1);
 		return runner;
 	}
 

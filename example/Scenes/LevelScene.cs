@@ -237,7 +237,8 @@ public static class LevelScene
 		}
 		Transform centerOfMass = At("CenterOfMass", t, 0, 0.3f, 0).transform;
 		GameObject spotLights = At("SpotLights", t, 0, 0.8f, 2f);
-		Transform turretPosition = At("TurretPosition", t, 0, 1.5f, 0).transform;
+		// On the roof, above a zombie's 2 m height, so its sight line starts outside a zombie at the car.
+		Transform turretPosition = At("TurretPosition", t, 0, 2.2f, 0).transform;
 		Transform[] driftPositions = { At("DriftLeft", t, -0.9f, 0, -1.3f).transform, At("DriftRight", t, 0.9f, 0, -1.3f).transform };
 		GameObject driftPrefab = FxPrefab("WheelDriftFX");
 
@@ -257,6 +258,9 @@ public static class LevelScene
 		controller.soundBigHit = Build.Clip("big hit", 0.8f);
 		controller.spotLights = spotLights;
 		controller.chassis = At("Chassis", t, 0, 0.5f, 0).transform;
+		// Without ground friction here each push (about 60 to 130 m/s a step) overshoots the cap; a
+		// low cap keeps the car near a believable speed.
+		controller.maxSpeed = 20;
 		controller.turretPrefab = TurretPrefab();
 		controller.turretPosition = turretPosition;
 
@@ -507,6 +511,21 @@ public static class LevelScene
 		supplyScript.packageObject = Build.Obj("Package", supply.transform);
 		supplyScript.particleEffectCollected = Fx("CollectedFX", supply.transform, 1f);
 		supplyScript.particleEffectCollected.gameObject.SetActive(false);
+
+		// Scene helpers as a level's pieces carry them: each does its work in Awake (the kerb's in
+		// Start) and removes itself.
+		GameObject haystack = At("Haystack", null, -21.7f, 0, 12.6f);
+		haystack.transform.eulerAngles = new Vector3(0, 44.6f, 0);
+		haystack.AddComponent<Util_SnapToGrid>();
+		At("Signpost", null, 6, 0, 10).AddComponent<Util_Rotate90Degrees>()._rotateBy90 = true;
+		GameObject pavement = At("Pavement", null, 15, 0, -10);
+		Util_MaterialAutoTileXZ tiles = pavement.AddComponent<Util_MaterialAutoTileXZ>();
+		tiles.originalMaterial = pavement.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Pavement" };
+		tiles._sizeX = 3;
+		Box(At("Kerb", pavement.transform, 0, 0, 0.5f), Vector3.zero, Vector3.one).gameObject.AddComponent<PavementColliderPreserveScale>();
+		field.gameObject.AddComponent<MeshFilter>();
+		field.gameObject.AddComponent<MeshRenderer>();
+		field.gameObject.AddComponent<RemoveComponents>();
 	}
 
 	// ---------- screens ----------
