@@ -181,8 +181,7 @@ public class NetGameHosting : NetworkLobbyManager
 	{
 		LobbyPlayer lPlayer = lobbyPlayer.GetComponent<LobbyPlayer> ();
 		NetworkCarController gPlayer = gamePlayer.GetComponent<NetworkCarController> ();
-		// Copies the lobby name onto the car through its synced-field setter so clients receive it
-		// too.
+		// Copies the lobby name onto the car's synced field so clients receive it too.
 		gPlayer.m_rPlayerName = lPlayer.m_PlayerName;
 		
 		return true;

@@ -2,6 +2,5 @@
 /// NetGameHosting's m_spawnType, set in the inspector; how spawn points are picked.
 /// </summary>
 public enum SPAWNTYPE {
-    RANDOM,
-    ROUNDROBIN
+    RANDOM
 };

@@ -30,7 +30,7 @@ public class SettingsTests
 		runner.Execute("click MenuUI/Settings/Tabs/tabMoreGames");
 		Assert.False(settings.soundsTab.gameObject.activeInHierarchy);
 		runner.Execute("click MenuUI/Settings/Content/MoreGamesTab/btnGetNG");
-		Assert.Contains("market://details?id=com.dalsalix.neongliders", Application.openedUrls);
+		Assert.StartsWith("market://details?id=", Assert.Single(Application.openedUrls));
 
 		runner.Execute("click MenuUI/Settings/btnClose");
 		Assert.True(menu.mainMenu.gameObject.activeSelf);

@@ -192,10 +192,10 @@ public static partial class Scenes
 		howTo.btnPage1 = Make.Button("btnPage1", howTo.page2.transform, "Page 1");
 
 		MoreGames more = page.moreGamesTab = Make.Add<MoreGames>("MoreGamesTab", c);
-		more.btnBungeeMummyReborn = Make.Button("btnGetBMR", more.transform, "Bungee Mummy Reborn");
-		more.btnBungeeMummyChallenges = Make.Button("btnGetBMC", more.transform, "Bungee Mummy Challenges");
-		more.btnWhackAGeemie = Make.Button("btnGetWAG", more.transform, "Whack a Geemie");
-		more.btnNeonGliders = Make.Button("btnGetNG", more.transform, "Neon Gliders");
+		more.btnBungeeMummyReborn = Make.Button("btnGetBMR", more.transform, "Game 1");
+		more.btnBungeeMummyChallenges = Make.Button("btnGetBMC", more.transform, "Game 2");
+		more.btnWhackAGeemie = Make.Button("btnGetWAG", more.transform, "Game 3");
+		more.btnNeonGliders = Make.Button("btnGetNG", more.transform, "Game 4");
 
 		page.tabs = new[] {
 			Tab("tabSounds", tabs, "Sounds", page.soundsTab.gameObject),

@@ -9,8 +9,7 @@ namespace FyberPlugin
 
 	public enum AdStatus
 	{
-		OK,
-		Error
+		OK
 	}
 
 	public class Ad

@@ -11,18 +11,11 @@ namespace FyberPlugin
 	{
 		static readonly HashSet<AdFormat> s_available = new HashSet<AdFormat>();
 
-		string m_appId;
-		string m_securityToken;
+		Fyber() { }
 
-		Fyber(string appId) { m_appId = appId; }
+		public static Fyber With(string appId) { return new Fyber(); }
 
-		public static Fyber With(string appId) { return new Fyber(appId); }
-
-		public Fyber WithSecurityToken(string securityToken)
-		{
-			m_securityToken = securityToken;
-			return this;
-		}
+		public Fyber WithSecurityToken(string securityToken) { return this; }
 
 		public Settings Start() { return new Settings(); }
 

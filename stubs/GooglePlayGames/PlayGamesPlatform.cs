@@ -12,7 +12,7 @@ namespace GooglePlayGames
 
 		/// <summary>stand-in only: makes every sign-in fail.</summary>
 		public static bool FailSignIn;
-		/// <summary>stand-in only: the Google account signed in on this device (its name); the player's id and access token come from it.</summary>
+		/// <summary>stand-in only: the Google account signed in on this device (its name); the player's access token comes from it.</summary>
 		public static string AccountName = DefaultAccountName();
 
 		public static bool DebugLogEnabled { get; set; }
@@ -54,27 +54,25 @@ namespace GooglePlayGames
 	public class PlayGamesLocalUser : ILocalUser
 	{
 		public string userName { get; private set; }
-		public string id { get; private set; }
 		public bool authenticated { get; private set; }
 		internal string AccessToken;
 
 		public PlayGamesLocalUser()
 		{
-			userName = id = string.Empty;
+			userName = string.Empty;
 		}
 
 		// Signs in at once as PlayGamesPlatform.AccountName, or fails when a test has set FailSignIn.
 		public void Authenticate(Action<bool> callback)
 		{
 			authenticated = !PlayGamesPlatform.FailSignIn;
-			userName = id = string.Empty;
+			userName = string.Empty;
 			AccessToken = null;
 			if (authenticated)
 			{
 				ulong hash = 14695981039346656037UL;
 				foreach (byte b in Encoding.UTF8.GetBytes(PlayGamesPlatform.AccountName)) hash = (hash ^ b) * 1099511628211UL;
 				userName = PlayGamesPlatform.AccountName;
-				id = "g" + hash;
 				AccessToken = "ya29.standin-" + hash.ToString("x16");
 			}
 			if (PlayGamesPlatform.DebugLogEnabled) Debug.Log(authenticated ? "Play Games: signed in as " + userName : "Play Games: sign-in failed");

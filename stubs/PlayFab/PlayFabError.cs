@@ -3,7 +3,7 @@ namespace PlayFab
 {
 	public delegate void ErrorCallback(PlayFabError error);
 
-	public enum PlayFabErrorCode { Unknown, InvalidParams, AccountNotFound, NotAuthenticated, ServiceUnavailable }
+	public enum PlayFabErrorCode { InvalidParams, AccountNotFound, NotAuthenticated, ServiceUnavailable }
 
 	public class PlayFabError
 	{
@@ -11,10 +11,5 @@ namespace PlayFab
 		public PlayFabErrorCode Error;
 		public string ErrorMessage;
 		public object CustomData;
-
-		public string GenerateErrorReport()
-		{
-			return HttpCode + " " + Error + ": " + ErrorMessage;
-		}
 	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine
 		[NonSerialized] Vector3 m_destination;
 		[NonSerialized] bool m_hasPath;
 
-		public Vector3 destination { get { return m_destination; } set { SetDestination(value); } }
-		public bool hasPath { get { return m_hasPath; } }
 		/// The level distance left to the destination; 0 without a path.
 		public float remainingDistance { get { return m_hasPath ? Flat(m_destination - transform.position).magnitude : 0f; } }
 

@@ -21,13 +21,10 @@ namespace UnityEngine.Advertisements
 		static readonly HashSet<string> s_ready = new HashSet<string>();
 		static Action<ShowResult> s_pending;
 
-		public static bool isInitialized { get; private set; }
 		public static bool isShowing { get; private set; }
 
 		/// stand-in only: while true, Show keeps the ad open (isShowing) until FinishShowing.
 		public static bool holdOpen;
-
-		public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
 
 		public static bool IsReady(string placementId) { return placementId != null && s_ready.Contains(placementId); }
 
@@ -64,7 +61,7 @@ namespace UnityEngine.Advertisements
 		internal static void ResetStandIn()
 		{
 			s_ready.Clear(); s_pending = null;
-			isInitialized = false; isShowing = false; holdOpen = false;
+			isShowing = false; holdOpen = false;
 		}
 	}
 }

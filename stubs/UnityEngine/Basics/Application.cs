@@ -7,21 +7,15 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
 		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
+		Android = 11
 	}
 
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork
+		ReachableViaLocalAreaNetwork = 2
 	}
 
 	public static class Application
@@ -57,19 +51,10 @@ namespace UnityEngine
 		/// <summary>stand-in only: every URL passed to OpenURL, oldest first.</summary>
 		public static readonly List<string> openedUrls = new List<string>();
 
-		/// <summary>stand-in only: true once Quit has been called.</summary>
-		public static bool quitRequested { get; private set; }
-
 		public static void OpenURL(string url)
 		{
 			openedUrls.Add(url);
 			Debug.Log("Application.OpenURL: " + url);
-		}
-
-		public static void Quit()
-		{
-			quitRequested = true;
-			Debug.Log("Application.Quit");
 		}
 
 		internal static void CallLogCallback(string condition, string stackTrace, LogType type)
@@ -83,7 +68,6 @@ namespace UnityEngine
 			platform = RuntimePlatform.Android;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			openedUrls.Clear();
-			quitRequested = false;
 		}
 	}
 }

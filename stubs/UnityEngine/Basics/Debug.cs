@@ -6,10 +6,8 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error = 0,
-		Assert = 1,
 		Warning = 2,
-		Log = 3,
-		Exception = 4
+		Log = 3
 	}
 
 	public static class Debug
@@ -22,15 +20,8 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Write(LogType.Warning, ToText(message), ""); }
 		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), ""); }
 		public static void LogError(object message) { Write(LogType.Error, ToText(message), Environment.StackTrace); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), Environment.StackTrace); }
-
-		public static void LogException(Exception exception)
-		{
-			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
-		}
 
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 
 		static string ToText(object message) { return message == null ? "Null" : message.ToString(); }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: keys, mouse and touches as the example or a test sets them; one-frame edges end in EndFrame.
+// Stand-in for UnityEngine.Input: keys and mouse buttons as the example or a test sets them, no touches; one-frame edges end in EndFrame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,75 +15,47 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_ReleaseAtEndOfFrame = new HashSet<KeyCode>();
-		static Touch[] s_Touches = new Touch[0];
+		static readonly Touch[] s_Touches = new Touch[0];
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-		public static Vector3 mousePosition { get; private set; }
+		public static Vector3 mousePosition { get; }
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
-		/// <summary>stand-in only: a press for the next frame: GetKey and GetKeyDown true in it, GetKeyUp true in the frame after.</summary>
+		/// <summary>stand-in only: a press for the next frame: GetKey and GetKeyDown true in it.</summary>
 		public static void PressKey(KeyCode key)
 		{
 			SetKey(key, true);
 			s_ReleaseAtEndOfFrame.Add(key);
 		}
 
-		/// <summary>stand-in only: holds or releases a key (mouse buttons are KeyCode.Mouse0..2); a change gives a one-frame down or up.</summary>
+		/// <summary>stand-in only: holds or releases a key (mouse buttons are KeyCode.Mouse0..2); a press gives a one-frame down.</summary>
 		public static void SetKey(KeyCode key, bool held)
 		{
 			s_ReleaseAtEndOfFrame.Remove(key);
 			if (held && s_Held.Add(key)) s_Down.Add(key);
-			if (!held && s_Held.Remove(key)) s_Up.Add(key);
+			if (!held) s_Held.Remove(key);
 		}
 
-		/// <summary>stand-in only: moves the mouse and holds or releases its left button.</summary>
-		public static void SetMouse(Vector3 position, bool down)
-		{
-			mousePosition = position;
-			SetKey(KeyCode.Mouse0, down);
-		}
-
-		/// <summary>stand-in only: the touches seen from now on, until the next call (no arguments: none).</summary>
-		public static void SetTouches(params Touch[] touches)
-		{
-			s_Touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
-		}
-
-		/// <summary>Called by the engine at the end of every frame: one-frame downs and ups end, pressed keys are released.</summary>
+		/// <summary>Called by the engine at the end of every frame: one-frame downs end, pressed keys are released.</summary>
 		internal static void EndFrame()
 		{
 			s_Down.Clear();
-			s_Up.Clear();
-			foreach (KeyCode key in s_ReleaseAtEndOfFrame)
-				if (s_Held.Remove(key)) s_Up.Add(key);
+			foreach (KeyCode key in s_ReleaseAtEndOfFrame) s_Held.Remove(key);
 			s_ReleaseAtEndOfFrame.Clear();
 		}
 
@@ -91,10 +63,7 @@ namespace UnityEngine
 		{
 			s_Held.Clear();
 			s_Down.Clear();
-			s_Up.Clear();
 			s_ReleaseAtEndOfFrame.Clear();
-			s_Touches = new Touch[0];
-			mousePosition = Vector3.zero;
 		}
 	}
 }

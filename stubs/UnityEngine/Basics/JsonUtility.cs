@@ -40,13 +40,6 @@ namespace UnityEngine
 			return obj;
 		}
 
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-			using (JsonDocument doc = JsonDocument.Parse(json))
-				ReadFields(doc.RootElement, objectToOverwrite, objectToOverwrite.GetType(), 0);
-		}
-
 		// Base class fields first, then each class's own in declaration order.
 		static List<FieldInfo> SerializedFields(Type type)
 		{

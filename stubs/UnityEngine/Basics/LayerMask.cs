@@ -35,11 +35,6 @@ namespace UnityEngine
 			return layerName == null ? -1 : Array.IndexOf(s_Names, layerName);
 		}
 
-		public static string LayerToName(int layer)
-		{
-			return layer < 0 || layer >= 32 ? "" : (s_Names[layer] ?? "");
-		}
-
 		public static int GetMask(params string[] layerNames)
 		{
 			if (layerNames == null) throw new ArgumentNullException("layerNames");

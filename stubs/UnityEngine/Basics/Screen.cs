@@ -1,17 +1,9 @@
-// Stand-in for UnityEngine.Screen: a fixed-size screen, 1280x720 unless SetResolution changes it.
+// Stand-in for UnityEngine.Screen: a fixed-size screen, 1280x720.
 namespace UnityEngine
 {
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1280;
-		public static int height { get; private set; } = 720;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
-
-		internal static void ResetStandIn() { width = 1280; height = 720; }
+		public static int width { get; } = 1280;
+		public static int height { get; } = 720;
 	}
 }

@@ -84,14 +84,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static object CallForResult(Component c, string name, object arg)
-		{
-			MethodInfo m = FindMethod(c.GetType(), name, 1);
-			if (m == null) return null;
-			try { return m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null); }
-			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
-		}
-
 		/// Calls a message on a component; a method returning IEnumerator runs as a coroutine.
 		internal static bool Call(Component c, string name, object arg = null, bool withArg = false)
 		{
@@ -483,7 +475,6 @@ namespace UnityEngine
 			foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.m_dontDestroy).ToArray()) DestroyNow(go);
 			s_destroyQueue.RemoveAll(e => e.Key.m_destroyed);
 			Scene scene = SceneManager.Activate(name);
-			Time.s_levelLoadTime = Time.s_time;
 			int before = s_objects.Count;
 			s_loading++;
 			try { SceneManager.RaiseLoaded(scene); }

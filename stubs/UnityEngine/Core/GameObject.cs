@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool m_dontDestroy;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -44,8 +43,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool isStatic { get; set; }
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
 		public void SetActive(bool value)
 		{
@@ -84,31 +81,13 @@ namespace UnityEngine
 			foreach (Component c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components) if (!c.m_destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			List<T> list = Collect<T>(true, includeInactive, false);
 			return list.Count > 0 ? list[0] : default(T);
-		}
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (Component c in Collect<Component>(true, includeInactive, false)) if (type.IsInstanceOfType(c)) return c;
-			return null;
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive, false).ToArray(); }
@@ -117,7 +96,6 @@ namespace UnityEngine
 			List<T> list = Collect<T>(false, false, true);
 			return list.Count > 0 ? list[0] : default(T);
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Collect<T>(false, includeInactive, true).ToArray(); }
 
 		List<T> Collect<T>(bool children, bool includeInactive, bool parents)
 		{
@@ -134,8 +112,6 @@ namespace UnityEngine
 			if (parents && go.m_transform.parent != null) CollectInto(go.m_transform.parent.gameObject, list, false, includeInactive, true);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -145,15 +121,8 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!activeInHierarchy) return;
-			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform t in m_transform.m_children.ToArray()) t.gameObject.BroadcastMessage(methodName, parameter, options);
-		}
 
 		public static GameObject Find(string name) { return Engine.FindByPath(name); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			GameObject[] all = FindGameObjectsWithTag(tag);

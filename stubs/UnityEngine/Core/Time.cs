@@ -3,24 +3,19 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float s_time, s_unscaledTime, s_deltaTime, s_unscaledDeltaTime, s_fixedTime, s_levelLoadTime;
+		internal static float s_time, s_unscaledTime, s_deltaTime, s_unscaledDeltaTime, s_fixedTime;
 		internal static bool s_inFixedStep;
 		public static float time { get { return s_inFixedStep ? s_fixedTime : s_time; } }
 		public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
-		public static float unscaledTime { get { return s_unscaledTime; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return s_unscaledTime; } }
-		public static float fixedTime { get { return s_fixedTime; } }
-		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 
 		internal static void ResetStandIn()
 		{
-			s_time = s_unscaledTime = s_deltaTime = s_unscaledDeltaTime = s_fixedTime = s_levelLoadTime = 0f;
+			s_time = s_unscaledTime = s_deltaTime = s_unscaledDeltaTime = s_fixedTime = 0f;
 			s_inFixedStep = false;
 			fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
 		}
@@ -41,24 +36,6 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_until;
-		public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly System.Func<bool> m_predicate;
-		public WaitUntil(System.Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return !m_predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly System.Func<bool> m_predicate;
-		public WaitWhile(System.Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return m_predicate(); } }
-	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -75,11 +52,9 @@ namespace UnityEngine
 	{
 		internal float m_progress;
 		internal bool m_isDone;
-		internal string m_sceneName;
 		public bool allowSceneActivation { get; set; } = true;
 		public float progress { get { return m_progress; } }
 		public bool isDone { get { return m_isDone; } }
-		public int priority { get; set; }
 		public event System.Action<AsyncOperation> completed;
 		internal void Complete() { m_progress = 1f; m_isDone = true; completed?.Invoke(this); }
 	}

@@ -3,26 +3,14 @@ namespace UnityEngine.EventSystems
 {
 	public class BaseEventData
 	{
-		readonly EventSystem m_EventSystem;
-		bool m_Used;
-
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-		public bool used { get { return m_Used; } }
-		public void Use() { m_Used = true; }
-		public void Reset() { m_Used = false; }
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem.currentSelectedGameObject; }
-			set { m_EventSystem.SetSelectedGameObject(value, this); }
-		}
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0 }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public GameObject pointerEnter { get; set; }
 		public GameObject pointerPress { get; set; }
 		public bool eligibleForClick { get; set; }
 		public InputButton button { get; set; }

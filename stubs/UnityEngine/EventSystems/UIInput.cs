@@ -34,7 +34,6 @@ namespace UnityEngine.EventSystems
 		{
 			EventSystem es = EventSystem.current;
 			PointerEventData data = new PointerEventData(es);
-			data.pointerEnter = go;
 			for (Transform t = go.transform; t != null; t = t.parent) ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
 			data.eligibleForClick = true;
 			// A press elsewhere than the selection's handler clears the selection, as Unity's input module does.
@@ -49,7 +48,6 @@ namespace UnityEngine.EventSystems
 		static void Exit(GameObject go, PointerEventData data)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent) ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
-			data.pointerEnter = null;
 			data.pointerPress = null;
 		}
 	}

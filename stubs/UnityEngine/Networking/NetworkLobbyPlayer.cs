@@ -9,7 +9,6 @@ namespace UnityEngine.Networking
 		public bool readyToBegin { get; set; }
 
 		public void SendReadyToBeginMessage() { SetReady(true); }
-		public void SendNotReadyToBeginMessage() { SetReady(false); }
 
 		void SetReady(bool ready)
 		{

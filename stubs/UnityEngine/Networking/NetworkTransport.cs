@@ -4,9 +4,9 @@ using System.Net;
 
 namespace UnityEngine.Networking
 {
-	public enum QosType { Unreliable = 0, Reliable = 3 }
+	public enum QosType { Reliable = 3 }
 	public enum NetworkError { Ok = 0, WrongHost = 1, WrongOperation = 8 }
-	public enum NetworkEventType { DataEvent = 0, ConnectEvent = 1, DisconnectEvent = 2, Nothing = 3, BroadcastEvent = 4 }
+	public enum NetworkEventType { Nothing = 3, BroadcastEvent = 4 }
 
 	public struct NetworkBroadcastResult
 	{

@@ -21,8 +21,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds { get { Vector3 min, max; GetWorldBox(out min, out max); return new Bounds((min + max) * 0.5f, max - min); } }
-
 		internal bool Live { get { return this != null && enabled && gameObject.activeInHierarchy; } }
 
 		internal virtual void GetWorldBox(out Vector3 min, out Vector3 max) { BoxToWorld(Vector3.zero, Vector3.one, out min, out max); }

@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
-		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
 	}
 
 	/// What one collider is told about the other: its collider and body, the contact and the impulse.
@@ -16,7 +14,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get { return m_body; } }
 		public GameObject gameObject { get { return m_body != null ? m_body.gameObject : collider.gameObject; } }
-		public Transform transform { get { return m_body != null ? m_body.transform : collider.transform; } }
 		public Vector3 relativeVelocity { get; internal set; }
 		public Vector3 impulse { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
@@ -26,7 +23,6 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform

@@ -6,9 +6,7 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		internal static readonly List<Rigidbody> s_bodies = new List<Rigidbody>();
@@ -61,7 +59,7 @@ namespace UnityEngine
 				found = true;
 				Vector3 n = Vector3.zero;
 				n[axis] = d[axis] > 0f ? -1f : 1f;
-				hit = new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = n };
+				hit = new RaycastHit { collider = c, point = origin + d * t, normal = n };
 			}
 			return found;
 		}
@@ -175,7 +173,7 @@ namespace UnityEngine
 			Vector3 vOther = otherBody != null ? otherBody.velocity : Vector3.zero;
 			float inverseMass = (Dynamic(selfBody) ? 1f / selfBody.mass : 0f) + (Dynamic(otherBody) ? 1f / otherBody.mass : 0f);
 			float approach = -Vector3.Dot(vSelf - vOther, n);
-			ContactPoint contact = new ContactPoint { point = (lo + hi) * 0.5f, normal = n, thisCollider = self, otherCollider = other };
+			ContactPoint contact = new ContactPoint { point = (lo + hi) * 0.5f, normal = n };
 			return new Collision
 			{
 				collider = other, m_body = otherBody, relativeVelocity = vOther - vSelf, contacts = new[] { contact },

@@ -3,11 +3,9 @@ namespace UnityEngine
 {
 	public struct WheelHit
 	{
-		public Collider collider;
 		public Vector3 point;
 		public Vector3 normal;
 		public float forwardSlip;
-		public float sidewaysSlip;
 	}
 
 	public sealed class WheelCollider : Collider
@@ -32,7 +30,7 @@ namespace UnityEngine
 			RaycastHit ray;
 			if (!Physics.Cast(transform.TransformPoint(center), -transform.up, suspensionDistance + WorldRadius, Physics.DefaultRaycastLayers,
 				c => c.isTrigger || (own != null && c.attachedRigidbody == own), out ray)) return false;
-			hit.collider = ray.collider; hit.point = ray.point; hit.normal = ray.normal;
+			hit.point = ray.point; hit.normal = ray.normal;
 			return true;
 		}
 

@@ -14,9 +14,7 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
-		NonConsumable,
-		Subscription
+		Consumable
 	}
 
 	public static class GooglePlay { public const string Name = "GooglePlay"; }
@@ -72,8 +70,6 @@ namespace UnityEngine.Purchasing
 		{
 			return new ConfigurationBuilder();
 		}
-
-		public ConfigurationBuilder AddProduct(string id, ProductType type) { return AddProduct(id, type, null); }
 
 		/// A product added again replaces the earlier one.
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)

@@ -41,7 +41,6 @@ namespace UnityEngine
 		/// A colour never set reads as clear, as an unknown property does in Unity.
 		public Color GetColor(string propertyName) { Color c; return m_colors.TryGetValue(propertyName, out c) ? c : Color.clear; }
 		public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float f; return m_floats.TryGetValue(propertyName, out f) ? f : 0f; }
 
 		internal Renderer m_instanceOf;
 	}

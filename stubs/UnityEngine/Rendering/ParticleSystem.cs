@@ -22,7 +22,6 @@ namespace UnityEngine
 		{
 			public float constant;
 			public MinMaxCurve(float constant) { this.constant = constant; }
-			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
 		}
 
 		/// Writes through to its system, as Unity's module structs do.

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public struct Scene
 	{
@@ -12,9 +12,6 @@ namespace UnityEngine.SceneManagement
 		internal int m_handle;
 		public string name { get { return m_name; } }
 		public int buildIndex { get { return SceneManager.BuildIndexOf(m_name); } }
-		public bool isLoaded { get { return m_handle != 0; } }
-		public bool IsValid() { return m_handle != 0; }
-		public int handle { get { return m_handle; } }
 	}
 
 	public static class SceneManager
@@ -25,21 +22,17 @@ namespace UnityEngine.SceneManagement
 		public static readonly List<string> buildScenes = new List<string>();
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityAction<Scene> sceneUnloaded;
-		public static int sceneCount { get { return s_active.m_handle == 0 ? 0 : 1; } }
 
 		internal static int BuildIndexOf(string name) { return buildScenes.IndexOf(name); }
 		public static Scene GetActiveScene() { return s_active; }
 		public static Scene GetSceneAt(int index) { return s_active; }
-		public static Scene GetSceneByName(string name) { return s_active.m_name == name ? s_active : default(Scene); }
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(buildScenes[sceneBuildIndex]); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestSceneLoad(sceneName, null); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(buildScenes[sceneBuildIndex]); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
-			AsyncOperation op = new AsyncOperation { m_sceneName = sceneName };
+			AsyncOperation op = new AsyncOperation();
 			Engine.RequestSceneLoad(sceneName, op);
 			return op;
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's social platform interfaces: a platform with its local user, who signs in and has a name and id.
+// Stand-in for Unity's social platform interfaces: a platform with its local user, who signs in and has a name.
 using System;
 
 namespace UnityEngine.SocialPlatforms
@@ -11,7 +11,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IUserProfile
 	{
 		string userName { get; }
-		string id { get; }
 	}
 
 	public interface ILocalUser : IUserProfile

@@ -1,12 +1,11 @@
-// Stand-in for UnityEngine.UI's Navigation, ColorBlock and SpriteState: a Selectable's settings, kept as values.
+// Stand-in for UnityEngine.UI's Navigation and ColorBlock: a Selectable's settings, kept as values.
 namespace UnityEngine.UI
 {
 	public struct Navigation
 	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public enum Mode { None = 0, Automatic = 3, Explicit = 4 }
 
 		public Mode mode;
-		public Selectable selectOnUp;
 		public Selectable selectOnDown;
 		public Selectable selectOnLeft;
 		public Selectable selectOnRight;
@@ -38,12 +37,5 @@ namespace UnityEngine.UI
 				};
 			}
 		}
-	}
-
-	public struct SpriteState
-	{
-		public Sprite highlightedSprite;
-		public Sprite pressedSprite;
-		public Sprite disabledSprite;
 	}
 }

@@ -6,13 +6,12 @@ namespace UnityEngine.UI
 {
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
-		public enum Transition { None, ColorTint, SpriteSwap, Animation }
+		public enum Transition { None, ColorTint }
 		protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
 
 		[SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
 		[SerializeField] Transition m_Transition = Transition.ColorTint;
 		[SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-		[SerializeField] SpriteState m_SpriteState;
 		[SerializeField] Graphic m_TargetGraphic;
 		[SerializeField] bool m_Interactable = true;
 		[NonSerialized] bool isPointerInside, isPointerDown, hasSelection;
@@ -20,7 +19,6 @@ namespace UnityEngine.UI
 		public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; Evaluate(); } }
 		public Transition transition { get { return m_Transition; } set { m_Transition = value; Evaluate(); } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; Evaluate(); } }
-		public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; Evaluate(); } }
 		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; Evaluate(); } }
 		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public bool interactable
@@ -64,33 +62,20 @@ namespace UnityEngine.UI
 		{
 			isPointerInside = isPointerDown = hasSelection = false;
 			if (m_Transition == Transition.ColorTint && m_TargetGraphic != null) m_TargetGraphic.CrossFadeColor(Color.white, 0f, true, true);
-			else if (m_Transition == Transition.SpriteSwap && image != null) image.overrideSprite = null;
 			base.OnDisable();
 		}
 
 		void Evaluate() { if (IsActive()) DoStateTransition(currentSelectionState, false); }
 
-		/// Unity's default look: tint the target graphic or swap the image's sprite.
+		/// Unity's default look: tint the target graphic.
 		protected virtual void DoStateTransition(SelectionState state, bool instant)
 		{
 			Color tint = state == SelectionState.Highlighted ? m_Colors.highlightedColor
 				: state == SelectionState.Pressed ? m_Colors.pressedColor
 				: state == SelectionState.Disabled ? m_Colors.disabledColor : m_Colors.normalColor;
-			Sprite sprite = state == SelectionState.Highlighted ? m_SpriteState.highlightedSprite
-				: state == SelectionState.Pressed ? m_SpriteState.pressedSprite
-				: state == SelectionState.Disabled ? m_SpriteState.disabledSprite : null;
 			if (!gameObject.activeInHierarchy) return;
 			if (m_Transition == Transition.ColorTint && m_TargetGraphic != null)
 				m_TargetGraphic.CrossFadeColor(tint * m_Colors.colorMultiplier, instant ? 0f : m_Colors.fadeDuration, true, true);
-			else if (m_Transition == Transition.SpriteSwap && image != null)
-				image.overrideSprite = sprite;
-		}
-
-		/// Selects this object through the current EventSystem.
-		public virtual void Select()
-		{
-			if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-			EventSystem.current.SetSelectedGameObject(gameObject);
 		}
 
 		public virtual void OnPointerDown(PointerEventData eventData)

@@ -1,16 +1,9 @@
-// Stand-in for UnityEngine.UI.Shadow and Outline: a graphic's shadow or outline effect, kept as state.
+// Stand-in for UnityEngine.UI.Shadow and Outline: a graphic's shadow or outline effect, enabled or not (nothing is drawn).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Shadow : UIBehaviour
-	{
-		[SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-		[SerializeField] Vector2 m_EffectDistance = new Vector2(1f, -1f);
-
-		public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
-		public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; } }
-	}
+	public class Shadow : UIBehaviour { }
 
 	public class Outline : Shadow { }
 }

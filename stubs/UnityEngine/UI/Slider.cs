@@ -11,21 +11,18 @@ namespace UnityEngine.UI
 
 		[SerializeField] float m_MinValue = 0f;
 		[SerializeField] float m_MaxValue = 1f;
-		[SerializeField] bool m_WholeNumbers;
 		[SerializeField] protected float m_Value;
 		// Runtime listeners are not copied by Instantiate, as in Unity.
 		[NonSerialized] SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value); } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value); } }
-		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
+		public virtual float value { get { return m_Value; } set { Set(value); } }
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		protected virtual void Set(float input, bool sendCallback = true)
 		{
 			float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers) newValue = Mathf.Round(newValue);
 			if (m_Value == newValue) return;
 			m_Value = newValue;
 			if (sendCallback) m_OnValueChanged.Invoke(newValue);
