@@ -148,7 +148,7 @@ namespace UnityEngine
 		}
 
 		// ---------- destroy ----------
-		internal static void QueueDestroy(Object obj, float at) { s_destroyQueue.Add(new KeyValuePair<Object, float>(obj, at)); if (!s_inFrame && at <= Time.time) { } }
+		internal static void QueueDestroy(Object obj, float at) { s_destroyQueue.Add(new KeyValuePair<Object, float>(obj, at)); }
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -299,7 +299,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			Coroutine co = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
@@ -334,7 +334,6 @@ namespace UnityEngine
 					if (y is CustomYieldInstruction) { co.m_wait = y; return; }
 					continue;
 				}
-				co.m_wait = y;
 				WaitForSeconds ws = y as WaitForSeconds;
 				if (ws != null) co.m_waitUntil = Time.time + ws.m_seconds;
 				co.m_wait = y ?? (object)s_nextFrame;
