@@ -12,9 +12,7 @@ public class AdsTests
 	public void RewardedVideoGivesThirtyCoinsOnlyWhenAnAdWasWatched()
 	{
 		Runner runner = World.Start("Intro");
-		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
-		MenuUI menu = Object.FindObjectOfType<MenuUI>();
-		Assert.True(World.RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
+		MenuUI menu = World.MenuReady();
 		runner.Execute("click MenuUI/MainMenu/Buttons/btnMainMenuPlay");
 		runner.Execute("click MenuUI/Zones/imgButtonOverlay/btnZonesNext");
 		Text message = MenuUI.Message.txtMessage;

@@ -8,9 +8,7 @@ public class DrivingTests
 	static Runner Level(System.Action<Data> setup)
 	{
 		Runner runner = World.Start("Intro");
-		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
-		MenuUI menu = Object.FindObjectOfType<MenuUI>();
-		Assert.True(World.RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
+		MenuUI menu = World.MenuReady();
 		setup(ProgressData.data);
 		runner.Execute("click MenuUI/MainMenu/Buttons/btnMainMenuPlay");
 		runner.Execute("click MenuUI/Zones/imgButtonOverlay/btnZonesNext");

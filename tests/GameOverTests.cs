@@ -25,9 +25,7 @@ public class GameOverTests
 	{
 		Runner runner = World.Start("Intro");
 		PlayerPrefs.SetInt("PP_Played", 1);
-		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
-		MenuUI menu = Object.FindObjectOfType<MenuUI>();
-		Assert.True(World.RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
+		MenuUI menu = World.MenuReady();
 		// SUBURB opens at 100 kills.
 		ProgressData.data.zombiesKilledRecord = 98;
 		ProgressData.data.dollars = 200;

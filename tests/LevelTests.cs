@@ -5,19 +5,11 @@ using Xunit;
 
 public class LevelTests
 {
-	static MenuUI Menu()
-	{
-		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
-		MenuUI menu = Object.FindObjectOfType<MenuUI>();
-		Assert.True(World.RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
-		return menu;
-	}
-
 	[Fact]
 	public void PlayLoadsTheZoneWhoseScreenPausesResumesAndReturnsToTheMenu()
 	{
 		Runner runner = World.Start("Intro");
-		MenuUI menu = Menu();
+		MenuUI menu = World.MenuReady();
 		ProgressData.data.dollars = 250;
 		ProgressData.data.coins = 7;
 
@@ -67,7 +59,7 @@ public class LevelTests
 		Assert.Equal("Return to main menu?", ui.messageBox.txtMessage.text);
 		runner.Execute("click InGameUI/Message/MessageBox/Box/Buttons/btnContinue");
 		Assert.Equal("Loading...", ui.messageBox.txtMessage.text);
-		menu = Menu();
+		menu = World.MenuReady();
 		Assert.Equal(1f, Time.timeScale);
 
 		// Now a returning player: the main menu's Play and the loader's Play go straight in.

@@ -8,21 +8,13 @@ using Xunit;
 
 public class ProgressTests
 {
-	static MenuUI MenuSynced()
-	{
-		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
-		MenuUI menu = Object.FindObjectOfType<MenuUI>();
-		Assert.True(World.RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
-		return menu;
-	}
-
 	// Issue 3: what the player changes is saved by SetDirty and is there after a new start.
 	[Fact]
 	public void ProgressSavedInOneStartIsThereAfterANewStart()
 	{
 		Runner runner = World.Start("Menu");
 		string folder = Application.persistentDataPath;
-		MenuSynced();
+		World.MenuReady();
 		Assert.False(ProgressData.data.IsVehicleLocked(VehicleType.Car));
 		Assert.True(ProgressData.data.IsVehicleLocked(VehicleType.Ambulance));
 		Assert.Equal(VehicleType.Car, ProgressData.data.selectedVehicle);
@@ -40,7 +32,7 @@ public class ProgressTests
 
 		runner = new Runner();
 		runner.Start("Menu", folder);
-		MenuUI menu = MenuSynced();
+		MenuUI menu = World.MenuReady();
 		Assert.Equal(500, ProgressData.data.dollars);
 		Assert.False(ProgressData.data.IsVehicleLocked(VehicleType.Ambulance));
 		Assert.Equal(VehicleType.Ambulance, ProgressData.data.selectedVehicle);
@@ -92,7 +84,7 @@ public class ProgressTests
 	public void FirstStartOnlinePushesTheLocalProgressToTheServer()
 	{
 		World.Start("Intro");
-		MenuUI menu = MenuSynced();
+		MenuUI menu = World.MenuReady();
 		Assert.False(menu.mainMenu.loadingCircle.activeSelf);
 		Assert.False(menu.messageBox.gameObject.activeSelf);
 		string id = PF_Helpers.PlayFabUserID;
@@ -133,7 +125,7 @@ public class ProgressTests
 		ProgressData.data.PlayFabID = id;
 		ProgressData.data.areaLocked[(int)AreaType.SHIPYARD] = false;
 		ProgressData.data.zombiesKilledRecord = 80;
-		MenuSynced();
+		World.MenuReady();
 
 		Assert.False(ProgressData.data.IsAreaLocked(AreaType.SUBURB));
 		Assert.False(ProgressData.data.IsAreaLocked(AreaType.SHIPYARD));
@@ -164,7 +156,7 @@ public class ProgressTests
 		// Google sign-in fails while online.
 		World.Start("Intro");
 		PlayGamesPlatform.FailSignIn = true;
-		MenuUI menu = MenuSynced();
+		MenuUI menu = World.MenuReady();
 		Assert.Equal("Failed to authenticate with the server.", menu.messageBox.txtMessage.text);
 		Assert.True(menu.messageBox.gameObject.activeSelf);
 
@@ -172,20 +164,20 @@ public class ProgressTests
 		World.Start("Intro");
 		PlayGamesPlatform.FailSignIn = true;
 		Application.internetReachability = NetworkReachability.NotReachable;
-		menu = MenuSynced();
+		menu = World.MenuReady();
 		Assert.False(menu.messageBox.gameObject.activeSelf);
 
 		// PlayFab refuses the login.
 		World.Start("Intro");
 		PlayFabServer.FailingCalls.Add("LoginWithGoogleAccount");
-		menu = MenuSynced();
+		menu = World.MenuReady();
 		Assert.Equal("Failed to authenticate with the server.", menu.messageBox.txtMessage.text);
 		Assert.False(PlayFabClientAPI.IsClientLoggedIn());
 
 		// The player's data can't be read: the sync ends as failed.
 		World.Start("Intro");
 		PlayFabServer.FailingCalls.Add("GetUserData");
-		menu = MenuSynced();
+		menu = World.MenuReady();
 		Assert.Equal("Failed to get data from the server.", menu.messageBox.txtMessage.text);
 		Assert.True(menu.messageBox.gameObject.activeSelf);
 	}

@@ -9,9 +9,7 @@ public class SettingsTests
 	public void MovedVolumesApplyAtOnceAndCloseSavesThemButEscapeDoesNot()
 	{
 		Runner runner = World.Start("Intro");
-		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
-		MenuUI menu = Object.FindObjectOfType<MenuUI>();
-		Assert.True(World.RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
+		MenuUI menu = World.MenuReady();
 		Settings settings = menu.settingsMenu;
 
 		runner.Execute("click MenuUI/MainMenu/btnSettings");

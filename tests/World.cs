@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
 
 /// <summary>A new world for each test: its own persistent data folder, the example's scene builders.</summary>
 public static class World
@@ -29,5 +31,14 @@ public static class World
 	{
 		for (int i = 0; i < seconds * 60 && !condition(); i++) Engine.Step();
 		return condition();
+	}
+
+	/// <summary>Runs until the menu is up and its Play button shows (the sync has ended).</summary>
+	public static MenuUI MenuReady()
+	{
+		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
+		MenuUI menu = UnityEngine.Object.FindObjectOfType<MenuUI>();
+		Assert.True(RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
+		return menu;
 	}
 }

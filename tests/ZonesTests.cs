@@ -9,9 +9,7 @@ public class ZonesTests
 	{
 		runner = World.Start("Intro");
 		if (hasPlayed) PlayerPrefs.SetInt("PP_Played", 1);
-		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 2f));
-		MenuUI menu = Object.FindObjectOfType<MenuUI>();
-		Assert.True(World.RunUntil(() => menu.mainMenu.btnPlay.gameObject.activeInHierarchy, 5f));
+		MenuUI menu = World.MenuReady();
 		return menu;
 	}
 
