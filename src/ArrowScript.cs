@@ -40,4 +40,10 @@ public class ArrowScript : MonoBehaviour {
 
 		this.target = target;
 	}
+
+	void OnDestroy()
+	{
+		// The event is static and outlives the level, so the handler leaves with this object.
+		GarageManager.OnGarageAction -= OnGarageOpen;
+	}
  }

@@ -560,4 +560,10 @@ public class CarController : MonoBehaviour
         }
 
     }
+
+    void OnDestroy()
+    {
+        // The event is static and outlives the level, so the handler leaves with this object.
+        GarageManager.OnInsideGarage -= OnInsideGarage;
+    }
 }

@@ -548,4 +548,10 @@ public class CarControllerNew : MonoBehaviour {
 			}
 		}
 	}
+
+	void OnDestroy()
+	{
+		// The event is static and outlives the level, so the handler leaves with this object.
+		AmbientController.ActionSetLights -= SetLightStatus;
+	}
 }

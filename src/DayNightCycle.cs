@@ -366,4 +366,10 @@ public class DayNightCycle : MonoBehaviour
 
         return minPercentage;
     }
+
+    void OnDestroy()
+    {
+        // The event is static and outlives the level, so the handler leaves with this object.
+        GameManager.OnDeath -= OnDeath;
+    }
 }

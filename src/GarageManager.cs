@@ -34,6 +34,13 @@ public class GarageManager : MonoBehaviour
         garageController.OpenDoor();
     }
 
+    void OnDestroy()
+    {
+        // The events are static and outlive the level, so the handlers leave with this object.
+        OnInsideGarage -= OnGarageInside;
+        OnInsideGarage -= InsanityBar.s_instance.OnInsideGarage;
+    }
+
     void OnTriggerEnter(Collider other)
     {
         garageController.TriggerCheck(other);

@@ -167,4 +167,10 @@ public class Healthbar : MonoBehaviour
 			yield return null;
 		}
 	}
+
+	void OnDestroy()
+	{
+		// The event is static and outlives the level, so the handler leaves with this object.
+		GarageManager.OnInsideGarage -= OnInsideGarage;
+	}
 }

@@ -31,4 +31,9 @@ public class LightSwitchOnOff : MonoBehaviour {
     public void UnsubscribeFromAmbientController() {
         AmbientController.ActionSetLights -= SetLightStatus;
     }
+
+    // A scene unload destroys it without that call.
+    void OnDestroy() {
+        UnsubscribeFromAmbientController();
+    }
 }

@@ -46,6 +46,13 @@ public class ProgressData : MonoBehaviour {
         isInitialised = true;
     }
 
+    void OnDestroy()
+    {
+        // The events are static and outlive the menu, so the handlers leave with this object.
+        PF_Helpers.OnPlayFabAuthSuccess -= OnPlayFabAuthSucess;
+        UpdateItems -= OnUpdateItems;
+    }
+
     void Start()
     {
         // Starts the interstitial timer far in the past, so the first check treats an ad as long

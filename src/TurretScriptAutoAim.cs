@@ -260,4 +260,10 @@ public class TurretScriptAutoAim : MonoBehaviour {
 	public void OnDead(MISSIONOVER deathBy) {
 		StopAllCoroutines();
 	}
+
+	void OnDestroy()
+	{
+		// The event is static and outlives the level, so the handler leaves with this object.
+		GameManager.OnDeath -= OnDead;
+	}
 }

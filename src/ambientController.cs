@@ -393,4 +393,10 @@ public class AmbientController : MonoBehaviour {
 		// The static delegate outlives this instance, so its subscribers are dropped on quit.
 		ActionSetLights = null;
 	}
+
+	void OnDestroy()
+	{
+		// The event is static and outlives the level, so the handler leaves with this object.
+		GameManager.OnDeath -= OnGameOver;
+	}
 }

@@ -123,4 +123,22 @@ public class LevelTests
 		Assert.Equal(Color.red, ui.txtTime.color);
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void AfterASecondLevelTheStaticEventsHoldOnlyThatLevelsHandlers()
+	{
+		World.Start("FARM");
+		Engine.Run(1f);
+		SceneManager.LoadScene("Menu");
+		Engine.Run(1f);
+		SceneManager.LoadScene("FARM");
+		Engine.Run(1f);
+		System.Delegate[] events = { GameManager.OnDeath, GarageManager.OnInsideGarage, GarageManager.OnGarageAction, AmbientController.ActionSetLights, ZombieSpawner.ZombieKilled, MissionBanner.DisplayBanner, PF_Helpers.OnPlayFabAuthSuccess, ProgressData.UpdateItems };
+		foreach (System.Delegate e in events)
+			if (e != null) foreach (System.Delegate handler in e.GetInvocationList())
+			{
+				Object target = handler.Target as Object;
+				Assert.True(ReferenceEquals(target, null) || target != null, handler.Method.DeclaringType.Name + "." + handler.Method.Name);
+			}
+	}
 }
