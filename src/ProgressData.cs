@@ -92,6 +92,7 @@ public class ProgressData : MonoBehaviour {
         List<string> keys = new List<string>();
         keys.Add("ZombiesKilled");
         keys.Add("LastUpdate");
+        keys.Add("ShowADS");
 
         // Key names come from enum names by index, so VehicleType and AreaType values must run
         // 0..n-1 in the same order as the stored collections.

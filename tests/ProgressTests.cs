@@ -118,7 +118,7 @@ public class ProgressTests
 		ambulance.power = 7;
 		var serverData = new Dictionary<string, string> {
 			{ "LastUpdate", "4000000000" }, { "ZombiesKilled", "50" }, { "Vehicle_Ambulance", JsonUtility.ToJson(ambulance) },
-			{ "Area_FARM", "0" }, { "Area_SUBURB", "0" }, { "Area_CITY", "1" }, { "Area_SHIPYARD", "1" } };
+			{ "Area_FARM", "0" }, { "Area_SUBURB", "0" }, { "Area_CITY", "1" }, { "Area_SHIPYARD", "1" }, { "ShowADS", "0" } };
 		PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = serverData }, null, null);
 		PlayFabClientAPI.ForgetAllCredentials();
 		// The local progress: this account's, SHIPYARD unlocked, a larger kill record.
@@ -135,6 +135,8 @@ public class ProgressTests
 		Assert.False(merged.IsLocked);
 		Assert.Equal(7, merged.power);
 		Assert.Equal(3000, merged.unlockPrice);
+		// Ads removed on another device stay removed here.
+		Assert.False(ProgressData.data.showAds);
 
 		// Data saved under another account is replaced by a new Data before the server's is merged in.
 		ProgressData.data.PlayFabID = "another account";
