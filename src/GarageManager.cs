@@ -56,7 +56,15 @@ public class GarageManager : MonoBehaviour
         if (bInsideGarage)
             return;
 
-        // The heal is over: the car needs both ends in again, and the doors open to let it out.
+        StartCoroutine(OpenAfterHeal());
+    }
+
+    IEnumerator OpenAfterHeal()
+    {
+        // The heal lets the car go 0.5 s after it raises the event; the doors stay shut until then,
+        // so an entry is only counted when a new heal can follow it.
+        yield return new WaitForSeconds(0.5f);
+        // The car needs both ends in again, and the doors open to let it out.
         garageController.ResetParams();
         garageController.OpenDoor();
     }

@@ -27,12 +27,23 @@ public class FuelTests
 		Assert.Equal(fill, fuel.imgInsanity.fillAmount);
 		Assert.Equal(0, ZombieSpawner.activeZombies);
 
+		// As the heal ends the car leaves and backs in again at once: no heal can follow that
+		// entry, so it is not counted, and the fuel and the zombies come back.
+		bool healed = false;
+		GarageManager.OnInsideGarage += inside => healed |= !inside;
+		Assert.True(World.RunUntil(() => healed, 5f));
+		Vector3 parked = car.transform.position;
+		car.transform.position = parked + new Vector3(0, 0, 15);
+		Engine.Run(0.1f);
+		car.transform.position = parked;
+		Engine.Run(0.1f);
 		Assert.True(World.RunUntil(() => !car.insideGarage, 5f));
 		Assert.Equal(100f, health.currentHealth);
 		Assert.Equal(1f, health.imgHealth.fillAmount);
 		Engine.Run(1.5f);
 		Assert.True(fuel.imgInsanity.fillAmount < fill);
 		Assert.True(Vector3.Distance(door.doorPosOpen.position, door.garageDoorObject.position) < 0.01f);
+		Assert.True(World.RunUntil(() => ZombieSpawner.activeZombies > 0, 10f));
 		Assert.Empty(Engine.exceptions);
 	}
 
