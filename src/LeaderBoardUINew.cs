@@ -83,6 +83,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 	bool bRequestPending = false;
 	Vector2 m_StartPos;
 	Text m_txtAllTime, m_txtWeekly;
+	IEnumerator imageLoading;
 
 	void Awake()
 	{
@@ -120,6 +121,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			OnLeaderBoardClosePressed();
+			OnClose.Invoke();
 		}
 	}
 
@@ -174,7 +176,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 				}
 			}
 		}
-		StartCoroutine(GetImage(HighScores));
+		StartCoroutine(imageLoading = GetImage(HighScores));
 	}
 
 	/// <summary>
@@ -209,8 +211,8 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 					}
 
 					VehicleType carType = (VehicleType)System.Convert.ToInt32(result.Value);
-					// This assumes the content child order still matches the entries. If the rows
-					// were deleted in the meantime, the index can fall out of range.
+					// The loading stops when the rows are deleted, so the content's children are
+					// still these entries' rows.
 					Image objImage = GetCorrectGameobject(m_rectContent.GetChild((int)data).gameObject, "Image").GetComponent<Image>();
 
 					switch (carType)
@@ -322,6 +324,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 
 	public void DeleteHighscores()
 	{
+		if (imageLoading != null) StopCoroutine(imageLoading);
 		foreach(Transform child in m_rectContent.transform)
 		{
 			// Destroy is deferred to the end of the frame, so the old rows still count as children

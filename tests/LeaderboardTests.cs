@@ -18,13 +18,14 @@ public class LeaderboardTests
 	}
 
 	/// <summary>Logs in as the named player and saves a zone's best the way game over does.</summary>
-	static void Score(string player, AreaType zone, int score, VehicleType car)
+	static void Score(string player, AreaType zone, int score, VehicleType car, bool weekly = false)
 	{
 		PlayGamesPlatform.AccountName = player;
 		Social.localUser.Authenticate(null);
 		PlayFabClientAPI.ForgetAllCredentials();
 		PF_Helpers.LoginPlayFab();
 		string name = Global.GetHighScoreName(zone);
+		if (weekly) name = Global.GetWeeklyScore(name);
 		Leaderboard_Helpers.SaveHighscore(score, name, Global.GetCarExtraData(name), ((int)car).ToString());
 		Engine.Run(0.1f);
 	}
@@ -41,6 +42,7 @@ public class LeaderboardTests
 		MenuUI menu = Menu(out runner);
 		Score("Ann", AreaType.FARM, 30, VehicleType.HotRod);
 		Score("Ben", AreaType.FARM, 50, VehicleType.Lambo);
+		Score("Ben", AreaType.FARM, 20, VehicleType.MuscleCar, true);
 		Score("Me", AreaType.FARM, 40, VehicleType.Ambulance);
 
 		runner.Execute("click MenuUI/MainMenu/Buttons/btnMainMenuScores");
@@ -68,6 +70,20 @@ public class LeaderboardTests
 		runner.Execute("click MenuUI/Rank/btnClose");
 		Assert.False(rank.gameObject.activeSelf);
 		Assert.True(menu.mainMenu.gameObject.activeSelf);
+
+		// Weekly, chosen while the all-time icons still load, shows this week's one row with its own car.
+		runner.Execute("click MenuUI/MainMenu/Buttons/btnMainMenuScores");
+		runner.Execute("wait 0.5");
+		runner.Execute("click MenuUI/Rank/btnWeekly");
+		runner.Execute("wait 2.5");
+		Assert.Equal(1, rank.m_rectContent.childCount);
+		Assert.Equal("Ben", RowText(0, "Name"));
+		Assert.Same(rank.m_spriteMuscle, GameObject.Find("MenuUI/Rank/ScrollView/Content/Row0/Image").GetComponent<Image>().sprite);
+		// Escape leaves the page as Close does.
+		runner.Execute("key Escape");
+		Assert.False(rank.gameObject.activeSelf);
+		Assert.True(menu.mainMenu.btnScores.gameObject.activeInHierarchy);
+		Assert.False(menu.messageBox.gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 
