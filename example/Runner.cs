@@ -22,6 +22,7 @@ public class Runner
 	{
 		Directory.CreateDirectory(persistentDataPath);
 		Engine.Reset(persistentDataPath, typeof(MenuUI).Assembly);
+		Scenes.FirstMenu = true;
 		SceneManager.sceneLoaded += (s, mode) => Scenes.Build(s.name);
 		SceneManager.LoadScene(scene);
 		Engine.Step();

@@ -38,7 +38,7 @@ public class UpgradableStat : MonoBehaviour {
 
 	/// <summary>
 	/// Levels count from the vehicle's minimum: the next level's price is that of level
-	/// (value - min + 1). A locked vehicle or a stat at its maximum can't be upgraded.
+	/// (value - min + 1). A locked vehicle (no price shown) or a stat at its maximum can't be upgraded.
 	/// </summary>
 	public void UpdateStat (Stat stat, Vehicle vehicle) {
 		this.stat = stat;
@@ -49,9 +49,10 @@ public class UpgradableStat : MonoBehaviour {
 		txtLevel.text = string.Format("{0}/{1}", value - min, max - min);
 
 		imgCurrency.sprite = vehicle.currency == CurrencyType.Coins ? coinImage : zollarImage;
-		imgCurrency.gameObject.SetActive(value < max);
-		txtPrice.text = value < max ? GetPrice(value, min).ToString() : "MAX";
-		btnUpgrade.interactable = !vehicle.IsLocked && value < max;
+		bool canUpgrade = !vehicle.IsLocked && value < max;
+		imgCurrency.gameObject.SetActive(canUpgrade);
+		txtPrice.text = canUpgrade ? GetPrice(value, min).ToString() : value < max ? "" : "MAX";
+		btnUpgrade.interactable = canUpgrade;
 	}
 
 	int GetPrice (int value, int min) {

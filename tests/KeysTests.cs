@@ -37,6 +37,10 @@ public class KeysTests
 		Assert.True(keys.carPreview.vehicles[(int)VehicleType.FBISUV].activeSelf);
 		Assert.Equal(Color.black, keys.carPreview.carMaterials[(int)VehicleType.FBISUV].color);
 		Assert.True(scenery.vehicles[(int)VehicleType.Car].activeSelf);
+		// A locked vehicle's panels show its levels and no price.
+		Assert.Equal("0/3", keys.powerUpgrade.txtLevel.text);
+		Assert.Equal("", keys.powerUpgrade.txtPrice.text);
+		Assert.False(keys.powerUpgrade.imgCurrency.gameObject.activeSelf);
 
 		runner.Execute("click " + Keys + "imgButtonOverlay/btnUnlockCar");
 		Assert.Equal("Purchase vehicle for 950 Coins?", MenuUI.Message.txtMessage.text);

@@ -8,7 +8,7 @@ using Xunit;
 
 public class ProgressTests
 {
-	// Issue 3: what the player changes is saved by SetDirty and is there after a new start.
+	// What the player changes is saved by SetDirty and is there after a new start.
 	[Fact]
 	public void ProgressSavedInOneStartIsThereAfterANewStart()
 	{
@@ -79,7 +79,7 @@ public class ProgressTests
 		Assert.True(data.IsAreaLocked(AreaType.SHIPYARD));
 	}
 
-	// Issue 4: sign-in, PlayFab login and the first sync push the local progress to the server.
+	// Sign-in, PlayFab login and the first sync push the local progress to the server.
 	[Fact]
 	public void FirstStartOnlinePushesTheLocalProgressToTheServer()
 	{

@@ -35,7 +35,7 @@ public static class LevelScene
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 		new GameObject("FyberAdManager").AddComponent<FyberAdManager>();
 		// The menu's MusicManager is kept across loads and this copy then removes itself (its
-		// Start); a level started on its own plays the radio with this one.
+		// Start); a level started on its own plays the menu music with this one.
 		MusicManager music = new GameObject("MusicManager", typeof(AudioSource)).AddComponent<MusicManager>();
 		music.menuMusic = Build.Clip("MenuMusic", 90f);
 		music.intro = Build.Clip("RadioIntro", 4f);

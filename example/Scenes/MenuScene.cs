@@ -14,6 +14,8 @@ public static partial class Scenes
 {
 	static readonly string[] ZoneNames = { "Greene's Farm", "Everett Valley", "Wombat City", "Winchester Dock" };
 	const int VehicleCount = 9, ZoneCount = 4;
+	/// <summary>True until the menu is first built in a world (Runner.Start sets it).</summary>
+	public static bool FirstMenu;
 
 	static void BuildMenu()
 	{
@@ -49,8 +51,10 @@ public static partial class Scenes
 		menu.storeMenu = BuildStore(r);
 		menu.leaderboardUI = BuildRank(r, menu);
 		menu.messageBox = BuildMessage(r);
-		// The syncing object is the main menu's loading circle: shown at sign-in, hidden by ShowButtons.
-		social.syncingObj = menu.mainMenu.loadingCircle;
+		// The syncing object is the main menu's loading circle: shown at the first sign-in, hidden by
+		// ShowButtons. On a return MenuUI shows the buttons at once, so the circle is not handed on.
+		if (FirstMenu) social.syncingObj = menu.mainMenu.loadingCircle;
+		FirstMenu = false;
 
 		scenery.menu = menu;
 		scenery.zones = new SceneSettings[ZoneCount];
