@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -18,8 +19,15 @@ public class SettingsTests
 		runner.Execute("wait 1.1");
 		Assert.True(settings.soundsTab.gameObject.activeInHierarchy);
 		Assert.Equal(0.75f, settings.soundsTab.sliderMusic.value);
-		settings.soundsTab.sliderMusic.value = 0.3f;
-		settings.soundsTab.sliderSFX.value = 0.6f;
+		// The music preview plays while the slider is dragged and stops when the drag ends.
+		AudioSource preview = settings.soundsTab.sliderMusic.GetComponent<AudioSource>();
+		Assert.False(preview.isPlaying);
+		bool playedDuringDrag = false;
+		settings.soundsTab.sliderMusic.onValueChanged.AddListener(v => playedDuringDrag = preview.isPlaying);
+		UIInput.Drag(settings.soundsTab.sliderMusic.gameObject, 0.3f);
+		Assert.True(playedDuringDrag);
+		Assert.False(preview.isPlaying);
+		UIInput.Drag(settings.soundsTab.sliderSFX.gameObject, 0.6f);
 		Assert.Equal(0.3f, MusicManager.Instance.musicVolume);
 		// The playing radio takes it at once, at half.
 		Assert.Equal(0.15f, MusicManager.Instance.GetComponent<AudioSource>().volume, 3);
@@ -39,7 +47,7 @@ public class SettingsTests
 		runner.Execute("click MenuUI/MainMenu/btnSettings");
 		runner.Execute("wait 1.1");
 		Assert.Equal(0.3f, settings.soundsTab.sliderMusic.value);
-		settings.soundsTab.sliderMusic.value = 0.9f;
+		UIInput.Drag(settings.soundsTab.sliderMusic.gameObject, 0.9f);
 		runner.Execute("key Escape");
 		Assert.True(menu.mainMenu.gameObject.activeSelf);
 		Assert.Equal(0.9f, MusicManager.Instance.musicVolume);

@@ -403,7 +403,9 @@ public static partial class Scenes
 	static Slider VolumeSlider(string name, Transform parent, string label, bool isMusic)
 	{
 		Slider slider = Make.Add<Slider>(name, parent);
-		slider.gameObject.AddComponent<AudioSource>().clip = Make.Clip(label + "Preview", 2f);
+		AudioSource preview = slider.gameObject.AddComponent<AudioSource>();
+		preview.clip = Make.Clip(label + "Preview", 2f);
+		preview.playOnAwake = false;
 		slider.gameObject.AddComponent<SliderVolumePreview>().isMusic = isMusic;
 		slider.minValue = 0f;
 		slider.maxValue = 1f;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
-	/// stand-in only: the example's click/hold/release and the tests use it to stand for a touch.
+	/// stand-in only: the example's click/hold/release/drag and the tests use it to stand for a touch.
 	public static class UIInput
 	{
 		/// stand-in only: pointer enter, down (with the selection), up, click and exit on go.
@@ -27,6 +27,17 @@ namespace UnityEngine.EventSystems
 			PointerEventData data = new PointerEventData(EventSystem.current);
 			data.pointerPress = ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
 			ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+			Exit(go, data);
+		}
+
+		/// stand-in only: a finger put down on the slider at go, dragged to value and lifted: pointer enter and down, begin-drag, the value set, pointer up, end-drag and exit.
+		public static void Drag(GameObject go, float value)
+		{
+			PointerEventData data = Press(go);
+			GameObject dragged = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
+			go.GetComponent<Slider>().value = value;
+			ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.Execute(dragged, data, ExecuteEvents.endDragHandler);
 			Exit(go, data);
 		}
 
