@@ -50,6 +50,16 @@ public class MultiplayerTests
 		Assert.False(zombie.gameObject.activeSelf);
 		Assert.NotNull(Object.FindObjectOfType<ZombieDeathFX>());
 
+		// A finger on the right half steers right; two fingers back up.
+		float heading = car.transform.eulerAngles.y;
+		Input.SetTouches(new Vector2(Screen.width * 0.75f, Screen.height / 2f));
+		runner.Execute("wait 0.5");
+		Assert.InRange(Mathf.DeltaAngle(heading, car.transform.eulerAngles.y), 5f, 180f);
+		Input.SetTouches(new Vector2(Screen.width * 0.25f, Screen.height / 2f), new Vector2(Screen.width * 0.75f, Screen.height / 2f));
+		runner.Execute("wait 1");
+		Assert.True(Vector3.Dot(car.GetComponent<Rigidbody>().velocity, car.transform.forward) < 0f);
+		Input.SetTouches();
+
 		Assert.True(World.RunUntil(() => GameObject.Find("Canvas/GameOver") != null, 20f));
 		Assert.Equal("Time: 0:00", NetZombieSmashManager.s_Instance.m_uiTime.text);
 		Assert.Equal("Player 1", TextAt("Canvas/GameOver/Content/Player0/Player"));

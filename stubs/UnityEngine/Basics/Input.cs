@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Input: keys and mouse buttons as the example or a test sets them, no touches; one-frame edges end in EndFrame.
+// Stand-in for UnityEngine.Input: keys, mouse buttons and fingers on the screen as the example or a test sets them; one-frame edges end in EndFrame.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -25,14 +26,14 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_ReleaseAtEndOfFrame = new HashSet<KeyCode>();
-		static readonly Touch[] s_Touches = new Touch[0];
+		static Touch[] s_Touches = new Touch[0];
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 
-		public static Vector3 mousePosition { get; }
+		public static Vector3 mousePosition { get; private set; }
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
@@ -41,6 +42,14 @@ namespace UnityEngine
 		{
 			SetKey(key, true);
 			s_ReleaseAtEndOfFrame.Add(key);
+		}
+
+		/// <summary>stand-in only: fingers on the screen at these points until the next call (none lifts them); a single finger is also the mouse (button 0 and position), as Unity on a phone.</summary>
+		public static void SetTouches(params Vector2[] points)
+		{
+			s_Touches = points.Select(p => new Touch { position = p }).ToArray();
+			SetKey(KeyCode.Mouse0, points.Length == 1);
+			if (points.Length == 1) mousePosition = points[0];
 		}
 
 		/// <summary>stand-in only: holds or releases a key (mouse buttons are KeyCode.Mouse0..2); a press gives a one-frame down.</summary>
@@ -64,6 +73,8 @@ namespace UnityEngine
 			s_Held.Clear();
 			s_Down.Clear();
 			s_ReleaseAtEndOfFrame.Clear();
+			s_Touches = new Touch[0];
+			mousePosition = Vector3.zero;
 		}
 	}
 }
