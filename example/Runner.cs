@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Unity's part for the example and the tests: a new world, the scene builders hooked to scene loads,
-/// and the typed commands (click, hold, release, key, wait, show, quit).
+/// and the typed commands (click, hold, release, drag, touch, lift, key, wait, show, quit).
 /// </summary>
 public class Runner
 {
@@ -60,7 +60,21 @@ public class Runner
 				else UIInput.Release(go);
 				Engine.Step();
 				return "";
-			default: return "unknown command: " + parts[0] + " (click PATH, hold PATH, release PATH, key NAME, wait SECONDS, show, quit)\n";
+			case "drag":
+				string path = arg.Substring(0, Math.Max(0, arg.LastIndexOf(' ')));
+				GameObject sliderGo = GameObject.Find(path);
+				if (sliderGo == null || sliderGo.GetComponent<Slider>() == null) return "no active slider at " + path + "\n";
+				UIInput.Drag(sliderGo, float.Parse(arg.Substring(path.Length), System.Globalization.CultureInfo.InvariantCulture));
+				Engine.Step();
+				return "";
+			case "touch":
+			case "lift":
+				Input.SetTouches(parts[0] == "lift" ? new Vector2[0] : arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+					.Select(p => p.Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray())
+					.Select(xy => new Vector2(xy[0], xy[1])).ToArray());
+				Engine.Step();
+				return "";
+			default: return "unknown command: " + parts[0] + " (click PATH, hold PATH, release PATH, drag PATH VALUE, touch X,Y [X,Y ...], lift, key NAME, wait SECONDS, show, quit)\n";
 		}
 	}
 
@@ -72,6 +86,8 @@ public class Runner
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
 			ShowTree(go.transform, sb);
 		Transform car = GameManager.carTransform;
+		NetworkCarController netCar = UnityEngine.Object.FindObjectOfType<NetworkCarController>();
+		if (car == null && netCar != null) car = netCar.transform;
 		if (car != null && car.gameObject.activeInHierarchy)
 			sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "  car: position ({0:0.0}, {1:0.0}, {2:0.0}) heading {3:0}\n", car.position.x, car.position.y, car.position.z, car.eulerAngles.y);
 		CarControllerNew controller = car != null ? car.GetComponent<CarControllerNew>() : null;
