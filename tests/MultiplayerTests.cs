@@ -53,7 +53,7 @@ public class MultiplayerTests
 		// A finger on the right half steers right; two fingers back up.
 		float heading = car.transform.eulerAngles.y;
 		Input.SetTouches(new Vector2(Screen.width * 0.75f, Screen.height / 2f));
-		runner.Execute("wait 0.5");
+		runner.Execute("wait 0.2");
 		Assert.InRange(Mathf.DeltaAngle(heading, car.transform.eulerAngles.y), 5f, 180f);
 		Input.SetTouches(new Vector2(Screen.width * 0.25f, Screen.height / 2f), new Vector2(Screen.width * 0.75f, Screen.height / 2f));
 		runner.Execute("wait 1");
