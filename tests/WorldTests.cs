@@ -52,7 +52,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void ACrateBreaksOnlyWhenHitFastAndTheHaystackSnapsToTheGrid()
+	public void ACrateBreaksOnlyWhenHitFastALampPostGoesOnceOutOfViewAndTheHaystackSnapsToTheGrid()
 	{
 		World.Start("FARM");
 		Transform haystack = GameObject.Find("Haystack").transform;
@@ -74,5 +74,25 @@ public class WorldTests
 		Engine.Step();
 		Assert.True(crate == null);
 		Assert.NotNull(GameObject.Find("CrateExplosionFX(Clone)"));
+
+		// The lamp post falls when hit; it stays while in view and goes 3 s after it leaves the view.
+		GameObject lamp = GameObject.Find("LampPost");
+		Renderer lampRenderer = lamp.GetComponent<Renderer>();
+		Rigidbody post = lamp.GetComponent<Rigidbody>();
+		car.transform.position = new Vector3(0, 0, 36);
+		car.velocity = new Vector3(0, 0, 8);
+		Engine.Step();
+		car.velocity = Vector3.zero;
+		Assert.False(post.isKinematic);
+		// Nothing stops a fall here (no collision response): held still, the post lies in view.
+		post.isKinematic = true;
+		Engine.Run(4f);
+		Assert.True(lamp != null && lampRenderer.isVisible);
+		post.isKinematic = false;
+		Assert.True(World.RunUntil(() => !lampRenderer.isVisible, 5f));
+		Engine.Run(2.9f);
+		Assert.True(lamp != null);
+		Engine.Run(0.2f);
+		Assert.True(lamp == null);
 	}
 }

@@ -109,6 +109,33 @@ public class ZombieTests
 	}
 
 	[Fact]
+	public void AChasingZombieKeptOutOfViewPastItsTimeoutIsRecycledAndOneInViewIsNot()
+	{
+		World.Start("FARM");
+		ZombieSpawner spawner = GameManager.Instance.zombieSpawner;
+		Assert.True(World.RunUntil(() => ZombieSpawner.activeZombies == spawner.maxZombies, 1f));
+		Zombie unseen = Object.FindObjectsOfType<Zombie>()[0], seen = Object.FindObjectsOfType<Zombie>()[1];
+		Renderer unseenBody = unseen.GetComponentInChildren<Renderer>();
+
+		// Both in front of the car, then one 40 units behind it (and the camera), in chase range.
+		bool unseenRecycled = false, seenRecycled = false;
+		for (int frame = 0; frame < 4.5f * 60; frame++)
+		{
+			unseen.transform.position = new Vector3(0, 0, frame < 30 ? 8 : -40);
+			seen.transform.position = new Vector3(3, 0, 8);
+			Engine.Step();
+			if (frame == 29) Assert.True(unseenBody.isVisible);
+			if (frame == 30) Assert.False(unseenBody.isVisible);
+			if (frame == 30 + 2.5f * 60) Assert.False(unseenRecycled);
+			unseenRecycled |= !unseen.gameObject.activeSelf;
+			seenRecycled |= !seen.gameObject.activeSelf;
+		}
+		Assert.True(unseenRecycled);
+		Assert.False(seenRecycled);
+		Assert.True(seen.GetComponentInChildren<Renderer>().isVisible);
+	}
+
+	[Fact]
 	public void InASecondLevelZombiesVanishInTheGarageAndComeBackAsMany()
 	{
 		World.Start("FARM");

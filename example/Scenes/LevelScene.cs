@@ -27,7 +27,7 @@ public static partial class Scenes
 /// </summary>
 public static class LevelScene
 {
-	const int CarLayer = 8, FloorLayer = 9, WaterLayer = 4;
+	const int CarLayer = 8, FloorLayer = 9, WaterLayer = 4, MiniMapLayer = 10;
 	const int DefaultMask = 1, CarMask = 1 << CarLayer, FloorMask = 1 << FloorLayer;
 
 	public static void BuildScene(AreaType zone, GameObject settingsPrefab)
@@ -307,7 +307,10 @@ public static class LevelScene
 	static MiniMapCameraScript BuildMiniMap(Transform car)
 	{
 		GameObject go = At("MiniMapCamera", null, 0, 200, 0);
-		go.AddComponent<Camera>().orthographic = true;
+		Camera camera = go.AddComponent<Camera>();
+		camera.orthographic = true;
+		// It draws only the minimap's own layer, so the world's objects (zombies, props) are not seen by it.
+		camera.cullingMask = 1 << MiniMapLayer;
 		MiniMapCameraScript miniMap = go.AddComponent<MiniMapCameraScript>();
 		miniMap.player = car;
 		miniMap.compassImage = At("Compass", go.transform, 0, 0, 10).transform;
@@ -476,6 +479,8 @@ public static class LevelScene
 
 		GameObject lamp = At("LampPost", null, 0.9f, 0, 38);
 		Box(lamp, new Vector3(0, 2.5f, 0), new Vector3(0.4f, 4.9f, 0.4f));
+		lamp.AddComponent<MeshFilter>().mesh = new Mesh();
+		lamp.AddComponent<MeshRenderer>();
 		lamp.AddComponent<NavMeshObstacle>();
 		LightSwitchOnOff light = lamp.AddComponent<LightSwitchOnOff>();
 		light.haloGameObject = At("Halo", lamp.transform, 0, 5, 0);

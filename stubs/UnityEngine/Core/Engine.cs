@@ -439,6 +439,7 @@ namespace UnityEngine
 				ResumeCoroutines(ReadyAfterUpdate);
 				AdvanceSceneLoad();
 				ForEachActive("LateUpdate");
+				Renderer.UpdateVisibility();
 				ResumeCoroutines(o => ((Coroutine)o).m_wait is WaitForEndOfFrame);
 				ProcessDestroys();
 				foreach (Action a in s_later.ToArray()) { s_later.Remove(a); try { a(); } catch (Exception e) { Report(e); } }
