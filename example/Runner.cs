@@ -93,6 +93,11 @@ public class Runner
 		CarControllerNew controller = car != null ? car.GetComponent<CarControllerNew>() : null;
 		if (controller != null && UnityEngine.Object.FindObjectOfType<DayNightCycle>() != null)
 			sb.AppendFormat("  world: clock {0} ({1}), fog {2}, headlights {3}\n", DayNightCycle.GetCurTime, DayNightCycle.IsNight() ? "night" : "day", (Color32)RenderSettings.fogColor, controller.spotLights.activeSelf ? "on" : "off");
+		ZombieSpawner spawner = UnityEngine.Object.FindObjectOfType<ZombieSpawner>();
+		Zombie[] zombies = spawner != null ? spawner.GetComponentsInChildren<Zombie>(true) : new Zombie[0];
+		for (int i = 0; i < zombies.Length; i++)
+			if (zombies[i].gameObject.activeInHierarchy)
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "  zombie {0}: position ({1:0.0}, {2:0.0}, {3:0.0}) {4}\n", i, zombies[i].transform.position.x, zombies[i].transform.position.y, zombies[i].transform.position.z, zombies[i].GetComponentInChildren<Renderer>().isVisible ? "in view" : "out of view");
 		return sb.ToString();
 	}
 
