@@ -113,6 +113,8 @@ public class Runner
 		if (button != null && button.enabled) sb.Append("  button ").Append(path).Append(button.interactable ? "" : " (disabled)").Append('\n');
 		Image image = t.GetComponent<Image>();
 		if (image != null && image.enabled && image.fillAmount < 1f) sb.Append("  fill ").Append(path).Append(": ").Append(image.fillAmount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append('\n');
+		MenuButton menuButton = t.GetComponent<MenuButton>();
+		if (menuButton != null && menuButton.lineTop.parent == t && menuButton.lineTop.gameObject.activeSelf) sb.Append("  selection lines ").Append(path).Append('\n');
 		Slider slider = t.GetComponent<Slider>();
 		if (slider != null) sb.Append("  slider ").Append(path).Append(": ").Append(slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append('\n');
 		foreach (Transform child in t) ShowTree(child, sb);

@@ -73,6 +73,10 @@ public static partial class Scenes
 	static MainMenu BuildMainMenu(Transform parent)
 	{
 		MainMenu page = Make.Add<MainMenu>("MainMenu", parent);
+		// Two bubble images scroll up behind the buttons.
+		BubbleRepeat bubbles = Make.Add<BubbleRepeat>("Bubbles", page.transform);
+		bubbles.image1 = (RectTransform)Make.Image("imgBubbles1", bubbles.transform).transform;
+		bubbles.image2 = (RectTransform)Make.Image("imgBubbles2", bubbles.transform).transform;
 		Transform buttons = Make.UI("Buttons", page.transform).transform;
 		// Hidden until the sync ends (MenuUI.ShowButtons); the loading circle shows meanwhile.
 		page.btnPlay = Hidden(Make.Button("btnMainMenuPlay", buttons, "Play"));
@@ -80,7 +84,20 @@ public static partial class Scenes
 		page.btnKeys = Hidden(Make.Button("btnMainMenuKeys", buttons, "Keys"));
 		page.btnScores = Hidden(Make.Button("btnMainMenuScores", buttons, "Scores"));
 		page.btnStore = Hidden(Make.Button("btnMainMenuStore", buttons, "Store"));
-		page.btnSettings = Make.Button("btnSettings", page.transform, "Settings");
+		// One pair of selection lines follows the selected button; they start on Play, which the page selects.
+		RectTransform lineTop = (RectTransform)Make.Image("lineTop", page.btnPlay.transform).transform;
+		RectTransform lineBottom = (RectTransform)Make.Image("lineBottom", page.btnPlay.transform).transform;
+		foreach (Button b in new[] { page.btnPlay, page.btnZones, page.btnKeys, page.btnScores, page.btnStore })
+		{
+			MenuButton menuButton = b.gameObject.AddComponent<MenuButton>();
+			menuButton.lineTop = lineTop;
+			menuButton.lineBottom = lineBottom;
+		}
+		// The settings button tints its icon and its label together.
+		MultiGraphicButton settings = Make.Add<MultiGraphicButton>("btnSettings", page.transform);
+		settings.targetGraphic = settings.gameObject.AddComponent<Image>();
+		settings.graphics = new Graphic[] { settings.targetGraphic, Make.Text("Text", settings.transform, "Settings") };
+		page.btnSettings = settings;
 		page.loadingCircle = LoadingCircle(page.transform).gameObject;
 		return page;
 	}
@@ -189,7 +206,9 @@ public static partial class Scenes
 
 		HowToPlay howTo = page.howToPlayTab = Make.Add<HowToPlay>("HowToPlayTab", c);
 		howTo.page1 = Make.Image("Page1", howTo.transform).gameObject;
-		Make.Text("txtPage", howTo.page1.transform, "How to play 1");
+		// The first page's instructions scroll by themselves until dragged.
+		howTo.page1.AddComponent<ScrollRect>().content = (RectTransform)Make.Text("txtPage", howTo.page1.transform, "How to play 1").transform;
+		howTo.page1.AddComponent<AutomaticScroller>();
 		howTo.btnPage2 = Make.Button("btnPage2", howTo.page1.transform, "Page 2");
 		howTo.page2 = Make.Image("Page2", howTo.transform).gameObject;
 		Make.Text("txtPage", howTo.page2.transform, "How to play 2");
