@@ -165,6 +165,8 @@ public class FyberAdManager : MonoBehaviour
         {
             onDone(FyberAdResult.NotAvailable);
         }
+        // Each request reports one result, so a later error does not reach this caller again.
+        onDone = null;
     }
 
     private void OnAdStarted(Ad ad)
@@ -232,6 +234,7 @@ public class FyberAdManager : MonoBehaviour
         
                 break;
         }
+        onDone = null;
     }
 
     public void OnNativeExceptionReceivedFromSDK(string message)
@@ -241,6 +244,7 @@ public class FyberAdManager : MonoBehaviour
         {
             onDone(FyberAdResult.Error);
         }
+        onDone = null;
     }
 
     void OnRequestFail(RequestError error)
@@ -250,6 +254,7 @@ public class FyberAdManager : MonoBehaviour
         {
             onDone(FyberAdResult.Error);
         }
+        onDone = null;
     }
     #endregion
 }

@@ -84,6 +84,11 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 	Vector2 m_StartPos;
 	Text m_txtAllTime, m_txtWeekly;
 	IEnumerator imageLoading;
+	/// <summary>
+	/// Counts the deletes of the rows, so a reply to a request sent before them (a zone or tab
+	/// switched while it was on its way) is dropped.
+	/// </summary>
+	int m_nRowsDeleted;
 
 	void Awake()
 	{
@@ -195,6 +200,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
             rName = Global.GetCarExtraData(rName);
         }
 
+        int nRowsDeleted = m_nRowsDeleted;
         for (int i = 0; i < entries.Count; i++) 
 		{
 			// The index is passed as the callback data so each reply updates its own row, whatever
@@ -205,14 +211,14 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 				entries[index].PlayFabId,
 				(UserDataRecord result, object data) =>
 				{
-					if (result == null)
+					if (result == null || nRowsDeleted != m_nRowsDeleted)
 					{
 						return;
 					}
 
 					VehicleType carType = (VehicleType)System.Convert.ToInt32(result.Value);
-					// The loading stops when the rows are deleted, so the content's children are
-					// still these entries' rows.
+					// Replies that come after the rows were deleted are dropped, so the content's
+					// children are still these entries' rows.
 					Image objImage = GetCorrectGameobject(m_rectContent.GetChild((int)data).gameObject, "Image").GetComponent<Image>();
 
 					switch (carType)
@@ -325,6 +331,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 	public void DeleteHighscores()
 	{
 		if (imageLoading != null) StopCoroutine(imageLoading);
+		m_nRowsDeleted++;
 		foreach(Transform child in m_rectContent.transform)
 		{
 			// Destroy is deferred to the end of the frame, so the old rows still count as children
@@ -342,7 +349,8 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 			fileName = Global.GetWeeklyScore(fileName);
 		}
 
-		Leaderboard_Helpers.GetHighScore(m_nNoOfRows, fileName, OnGetHighScoresSucess, OnGetHighScoresError );
+		int nRowsDeleted = m_nRowsDeleted;
+		Leaderboard_Helpers.GetHighScore(m_nNoOfRows, fileName, result => { if (nRowsDeleted == m_nRowsDeleted) OnGetHighScoresSucess(result); }, OnGetHighScoresError );
 	}
 
 	void OnGetHighScoresSucess(GetLeaderboardAroundCurrentUserResult result)
@@ -365,8 +373,10 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 	{
 		gameObject.SetActive(false);
 		DeleteHighscores();
-		// Resetting to NONE lets the next Open fetch all-time again instead of returning early.
+		// Resetting to NONE lets the next Open fetch all-time again instead of returning early. The
+		// request timer stops with the page, so the pending flag is cleared with it.
 		nCurrentSelected = LEADERBOARD_TYPE.NONE;
+		bRequestPending = false;
 		EventSystem.current.SetSelectedGameObject(selectedGameObject);
 	}
 

@@ -20,10 +20,10 @@ public class Leaderboard_Helpers : MonoBehaviour {
 	public static void SaveHighscore(int Score, string StatisticName, string ExtraObjectName = "", string ExtraValue = "", bool bExtraPublic = false) {
 		if (!PF_Helpers.IsClientLoggedIn()) { return; }
 
-		// The callback gets the larger of the passed score and the stored one, so the statistic is
-		// never lowered by this call; localHighest is true only when the passed score won or the
-		// lookup failed.
+		// Only a passed score that beats (or ties) the stored one is written; localHighest is false
+		// when the stored score is higher or could not be read, so the statistic is never lowered.
 		GetUserScoreHighestScore(Score, StatisticName, (int result, bool localHighest, object customData) => {
+			if (!localHighest) { return; }
 			//Update the new highscore
 			var request = new UpdateUserStatisticsRequest() {
 				UserStatistics = new Dictionary<string, int> {
@@ -93,9 +93,9 @@ public class Leaderboard_Helpers : MonoBehaviour {
 		}, (PlayFabError Error) => {
 			Debug.Log("Failed GetUserScore()");
 			Debug.Log("Error: " + Error.ErrorMessage);
-			// On failure the current score is reported as the best, so a caller may overwrite a
-			// higher stored score.
-			if (OnSucess != null) { OnSucess(nCurrentScore, true, customData); }
+			// On failure the current score is reported, but not as a new best, as the stored one
+			// is unknown.
+			if (OnSucess != null) { OnSucess(nCurrentScore, false, customData); }
 		}, customData);
 	}
 }

@@ -38,6 +38,9 @@ public class MenuUI : MonoBehaviour
 
 
     private static bool Initialized = false;
+    // The buttons get their listeners from the first ShowButtons only; a later call (a new sync)
+    // just hides or shows them.
+    bool bListenersAdded = false;
 
     public static bool GoToGarage = false;
 
@@ -265,31 +268,33 @@ public class MenuUI : MonoBehaviour
 	{
         Initialized = true;
 		bool bEnableButtons = hasPlayed && bShow;
+		bool bAddListeners = !bListenersAdded;
+		bListenersAdded = true;
 
 		mainMenu.loadingCircle.SetActive(!bShow);
 
 		mainMenu.btnZones.gameObject.SetActive(bEnableButtons);
-		mainMenu.btnZones.onClick.AddListener(() => {
+		if (bAddListeners) mainMenu.btnZones.onClick.AddListener(() => {
             OpenPage(zonesMenu, mainMenu);
 		});
 
 		mainMenu.btnKeys.gameObject.SetActive(bEnableButtons);
-		mainMenu.btnKeys.onClick.AddListener(() => {
+		if (bAddListeners) mainMenu.btnKeys.onClick.AddListener(() => {
             OpenPage(keysMenu, mainMenu);
 		});
 
 		mainMenu.btnScores.gameObject.SetActive(bEnableButtons);
-		mainMenu.btnScores.onClick.AddListener(() => {
+		if (bAddListeners) mainMenu.btnScores.onClick.AddListener(() => {
             OpenPage(leaderboardUI, mainMenu);
 		});
 
 		
 		mainMenu.btnPlay.gameObject.SetActive(bShow);
-        if (hasPlayed)
+        if (bAddListeners && hasPlayed)
         {
             mainMenu.btnPlay.onClick.AddListener(OnPlayPressed);
         }
-        else
+        else if (bAddListeners)
         {
             // For a new player, Play opens zone selection instead of loading a level.
             mainMenu.btnPlay.onClick.AddListener(() => {
@@ -299,7 +304,7 @@ public class MenuUI : MonoBehaviour
 
 
         mainMenu.btnStore.gameObject.SetActive(bEnableButtons);
-		mainMenu.btnStore.onClick.AddListener(() => {
+		if (bAddListeners) mainMenu.btnStore.onClick.AddListener(() => {
             OpenPage(storeMenu, mainMenu);
 		});
 	}

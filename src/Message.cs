@@ -89,6 +89,8 @@ public class Message : MonoBehaviour
 
     public void ShowMessage(string message, params UnityAction[] actions)
     {
+        // Stores the focused object for HideMessage, unless a dialog is still up and holds it.
+        if (!gameObject.activeSelf) selectedGameObject = EventSystem.current.currentSelectedGameObject;
         loadingBar.gameObject.SetActive(false);
 
         // Listeners from earlier messages are cleared so old callbacks do not run again.
@@ -125,8 +127,7 @@ public class Message : MonoBehaviour
 
     public void ShowDialog(string message, UnityAction continueAction, bool closeOnContinue, UnityAction cancelAction, bool closeOnCancel)
     {
-        // Stores the focused object so HideMessage can give focus back to it. ShowMessage does not
-        // update this, so it gets whatever the last dialog stored.
+        // Stores the focused object so HideMessage can give focus back to it.
         selectedGameObject = EventSystem.current.currentSelectedGameObject;
         loadingBar.gameObject.SetActive(false);
 

@@ -161,10 +161,9 @@ public class PF_Helpers : MonoBehaviour {
 		Debug.Log("UpdateUserDataIfNewer()");
 		GetUserData("LastUpdate", string.Empty, (result, custom) => {
 			Debug.Log("Sucess UpdateUserDataIfNewer()");
-			// Writes only when the stored LastUpdate exists and is older than the current time in
-			// seconds; a missing record means no write and no callback at all. A non-numeric value
-			// makes Convert.ToInt64 throw.
-			if (result != null && result.Value != null && Convert.ToInt64(result.Value) < GetUnixTimeNow()) {
+			// Writes when no LastUpdate is stored yet or the stored one is older than the current
+			// time in seconds. A non-numeric value makes Convert.ToInt64 throw.
+			if (result == null || result.Value == null || Convert.ToInt64(result.Value) < GetUnixTimeNow()) {
 				UpdateUserData(dictionary, OnSuccess, OnFailed, custom);
 			}
 		}, () => {

@@ -169,8 +169,8 @@ public class ProgressData : MonoBehaviour {
         {
             Debug.Log("Failed OnPlayFabAuthSucess()");
             Debug.Log("Failed to load data from the database");
-            // On failure the local data is still saved and pushed, and listeners learn the sync
-            // did not succeed.
+            // On failure nothing is saved or pushed (a copy stamped now would count as newer than
+            // the server's progress), and listeners learn the sync did not succeed.
             FinishSyncUpdate(false);
         }, null);
         LoadHighScores();
@@ -222,9 +222,10 @@ public class ProgressData : MonoBehaviour {
 
     void FinishSyncUpdate(bool bSuccess, bool bLocalOnly = false, bool bForceOnline = false)
     {
-        // UI refresh comes first, then the timestamped save, and only then are listeners told.
+        // UI refresh comes first, then the timestamped save after a successful read, and only then
+        // are listeners told.
         UpdateItems();
-        SetDirty(bLocalOnly, bForceOnline);
+        if (bSuccess) SetDirty(bLocalOnly, bForceOnline);
 
         if (FinishSync != null) FinishSync(bSuccess);
     }

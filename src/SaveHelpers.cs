@@ -23,14 +23,15 @@ public class SaveHelpers
         if (File.Exists(GetPath()))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            Stream stream = File.Open(GetPath(), FileMode.Open);
-            curObject = (T)formatter.Deserialize(stream);
-            stream.Close();
+            using (Stream stream = File.Open(GetPath(), FileMode.Open))
+            {
+                curObject = (T)formatter.Deserialize(stream);
+            }
         }
     }
 
     private static string GetPath()
     {
-        return Application.persistentDataPath + "LBA.WPS";
+        return Path.Combine(Application.persistentDataPath, "LBA.WPS");
     }
 }

@@ -63,7 +63,8 @@ public class SocialClass_Helpers : MonoBehaviour
                 ret = String.Empty;
             }
 
-            Debug.Log("Key: " + ret);
+            // The token is a secret, so the log only says whether one came.
+            Debug.Log("Key: " + (String.IsNullOrEmpty(ret) ? "none" : "received"));
             // Success also requires a subscriber; with none the polling keeps going and finally
             // reports failure.
             if (ret != null && ret.Trim() != String.Empty && OnAuthenticated != null)

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using FyberPlugin;
+using GooglePlayGames;
 using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
@@ -81,6 +83,13 @@ public class GameOverTests
 	{
 		World.Start("FARM");
 		ProgressData.data.areaHighScore[(int)AreaType.FARM] = 50;
+		// Logged in, with a higher best on the server that can't be read at game over.
+		PlayGamesPlatform.Activate();
+		Social.localUser.Authenticate(null);
+		PF_Helpers.LoginPlayFab();
+		Engine.Step();
+		PlayFabClientAPI.UpdateUserStatistics(new UpdateUserStatisticsRequest { UserStatistics = new Dictionary<string, int> { { "HighScore_FARM", 60 } } }, null, null);
+		PlayFabServer.FailingCalls.Add("GetUserStatistics");
 		Fyber.MakeAdAvailable(AdFormat.INTERSTITIAL);
 		ProgressData.lastTimeInterstitialWasShown = Time.time - 100f;
 		Kill(3);
@@ -96,6 +105,7 @@ public class GameOverTests
 		Assert.False(death.m_txtNewHighscore.gameObject.activeSelf);
 		Assert.Equal(50, ProgressData.data.areaHighScore[(int)AreaType.FARM]);
 		Assert.True(World.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 5f));
+		Assert.Equal(60, PlayFabServer.GetStatistics(PF_Helpers.PlayFabUserID)["HighScore_FARM"]);
 		Assert.Empty(Engine.exceptions);
 	}
 }

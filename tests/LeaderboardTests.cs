@@ -107,6 +107,9 @@ public class LeaderboardTests
 		Assert.False(menu.leaderboardUI.gameObject.activeSelf);
 		Assert.True(PlayFabClientAPI.IsClientLoggedIn());
 		Assert.True(World.RunUntil(() => menu.mainMenu.btnScores.gameObject.activeInHierarchy, 5f));
+		// The buttons shown again after that sync still start one level a press.
+		runner.Execute("click MenuUI/MainMenu/Buttons/btnMainMenuPlay");
+		Assert.Single(UnityEngine.Analytics.Analytics.sentEvents, e => e.name == "PlayStart");
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -133,6 +136,17 @@ public class LeaderboardTests
 		Assert.Equal("70", RowText(0, "Score"));
 		Assert.Equal("Me", RowText(1, "Name"));
 		Assert.Equal("2", RowText(1, "Position"));
+
+		// A board that fails to load and is closed at once loads when the page is opened again.
+		runner.Execute("click MenuUI/Rank/btnClose");
+		PlayFabServer.FailingCalls.Add("GetLeaderboardAroundCurrentUser");
+		runner.Execute("click MenuUI/MainMenu/Buttons/btnMainMenuScores");
+		runner.Execute("wait 1");
+		runner.Execute("click MenuUI/Rank/btnClose");
+		PlayFabServer.FailingCalls.Clear();
+		runner.Execute("click MenuUI/MainMenu/Buttons/btnMainMenuScores");
+		runner.Execute("wait 0.5");
+		Assert.Equal("Me", RowText(0, "Name"));
 		Assert.Empty(Engine.exceptions);
 	}
 }

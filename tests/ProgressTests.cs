@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using GooglePlayGames;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -29,6 +30,7 @@ public class ProgressTests
 		runner.Execute("click MenuUI/Keys/imgButtonOverlay/btnUnlockCar");
 		runner.Execute("click MenuUI/Message/MessageBox/Box/Buttons/btnContinue");
 		Assert.False(ProgressData.data.IsVehicleLocked(VehicleType.Ambulance));
+		Assert.True(File.Exists(Path.Combine(folder, "LBA.WPS")));
 
 		runner = new Runner();
 		runner.Start("Menu", folder);
@@ -176,11 +178,18 @@ public class ProgressTests
 		Assert.Equal("Failed to authenticate with the server.", menu.messageBox.txtMessage.text);
 		Assert.False(PlayFabClientAPI.IsClientLoggedIn());
 
-		// The player's data can't be read: the sync ends as failed.
+		// The player's data can't be read: the sync ends as failed, and nothing is pushed over it.
 		World.Start("Intro");
 		PlayFabServer.FailingCalls.Add("GetUserData");
 		menu = World.MenuReady();
 		Assert.Equal("Failed to get data from the server.", menu.messageBox.txtMessage.text);
 		Assert.True(menu.messageBox.gameObject.activeSelf);
+		Engine.Run(0.5f);
+		Assert.Empty(PlayFabServer.GetUserData(PF_Helpers.PlayFabUserID));
+		// Read again, the account with no data yet takes the next change.
+		PlayFabServer.FailingCalls.Clear();
+		ProgressData.SetDirty();
+		Engine.Run(0.5f);
+		Assert.Equal(ProgressData.data.lastUpdate.ToString(), PlayFabServer.GetUserData(PF_Helpers.PlayFabUserID)["LastUpdate"].Value);
 	}
 }

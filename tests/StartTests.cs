@@ -20,6 +20,8 @@ public class StartTests
 		Assert.Equal(9, menu.keysMenu.keyControl.GetComponentsInChildren<VehicleKey>(true).Length);
 		Assert.Equal(4, menu.zonesMenu.pins.Length);
 		Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.name == "Game" && e.parameters.ContainsKey("Started"));
+		// The sign-in's access token is a secret: the log never holds it.
+		Assert.DoesNotContain(World.Log, l => l.Contains(GooglePlayGames.PlayGamesPlatform.Instance.GetAccessToken()));
 		Assert.Empty(Engine.exceptions);
 		Assert.Contains("btnMainMenuPlay", Runner.Show());
 	}
