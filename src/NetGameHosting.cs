@@ -59,12 +59,13 @@ public class NetGameHosting : NetworkLobbyManager
 
 	public void CreateRoom ( string rRoomName, int NoOfPlayers)
 	{
-		// The host has to be started before the broadcast, because InitializeBroadcast reads
-		// networkPort, m_RoomName and maxPlayers while building the message.
+		// The room size is set before the host starts, because the server sizes its lobby slots
+		// from maxPlayers; the host has to be started before the broadcast, because
+		// InitializeBroadcast reads networkPort, m_RoomName and maxPlayers while building the message.
+		maxPlayers = NoOfPlayers;
 		StartHost ();
 		m_RoomName = rRoomName;
 
-		maxPlayers = NoOfPlayers;
 		broadcast.InitializeBroadcast( true, true);
 
 		ChangeTo (m_LobbyPanel);

@@ -19,7 +19,10 @@ public class MultiplayerTests
 	public void HostCreatesARoomIsReadyAndPlaysARoundToTheRanking()
 	{
 		Runner runner = World.Start("Lobby");
+		// The room's size (4) is not the inspector's default: the lobby takes the room's.
+		NetGameHosting.singleton.maxPlayers = 2;
 		runner.Execute("click NetGameHosting/ServerPanel/CreateRoom");
+		Assert.Equal(4, NetGameHosting.singleton.lobbySlots.Length);
 		Assert.True(GameObject.Find("NetGameHosting/LobbyPanel").activeSelf);
 		Assert.True(NetBroadcastRoom.singleton.CheckIfServerRunning());
 		runner.Execute("click NetGameHosting/LobbyPanel/Ready");
