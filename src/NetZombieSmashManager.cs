@@ -45,6 +45,11 @@ public class NetZombieSmashManager : NetworkBehaviour {
         m_arrCars.Add(controller);
     }
 
+    public static void RemoveCar(ZombieSmashController controller)
+    {
+        m_arrCars.Remove(controller);
+    }
+
     void Awake()
     {
         s_Instance = this;

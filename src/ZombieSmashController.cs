@@ -16,6 +16,11 @@ public class ZombieSmashController : NetworkBehaviour {
         m_carController = GetComponent<NetworkCarController>();
     }
 
+    void OnDestroy()
+    {
+        NetZombieSmashManager.RemoveCar(this);
+    }
+
     void Start()
     {
         if(NetZombieSmashManager.s_Instance != null)

@@ -68,6 +68,12 @@ public class MultiplayerTests
 		Assert.Equal("Player 1", TextAt("Canvas/GameOver/Content/Player0/Player"));
 		Assert.Equal(car.m_nZombiesHit.ToString(), TextAt("Canvas/GameOver/Content/Player0/Score"));
 		Assert.Null(GameObject.Find("Canvas/GameOver/Content/Player1"));
+
+		// A second round: the first round's car is gone from the ranking.
+		NetGameHosting.singleton.ServerChangeScene(Scenes.PlayScene);
+		Engine.Step();
+		Assert.True(World.RunUntil(() => GameObject.Find("Canvas/GameOver") != null, 25f));
+		Assert.Null(GameObject.Find("Canvas/GameOver/Content/Player1"));
 		Assert.Empty(Engine.exceptions);
 	}
 
