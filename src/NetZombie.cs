@@ -118,9 +118,12 @@ public class NetZombie : NetworkBehaviour
         // Die
         this.CmdDie(0f);
 
-        // Adding score to the player scoreboard for killing the zombie
+        // Adding score to the player scoreboard for killing the zombie, when a player's car hit it
         ZombieSmashController tempSmasher = collision.gameObject.GetComponentInParent<ZombieSmashController>();
-        tempSmasher.CmdKillZombie();
+        if (tempSmasher != null)
+        {
+            tempSmasher.CmdKillZombie();
+        }
 
         // Set after the kill is credited; CmdDie only checks isAlive, so the early return above is
         // what guards against double scoring.

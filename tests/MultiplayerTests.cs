@@ -69,9 +69,17 @@ public class MultiplayerTests
 		Assert.Equal(car.m_nZombiesHit.ToString(), TextAt("Canvas/GameOver/Content/Player0/Score"));
 		Assert.Null(GameObject.Find("Canvas/GameOver/Content/Player1"));
 
-		// A second round: the first round's car is gone from the ranking.
+		// A second round: the first round's car is gone from the ranking, and a crate that hits a zombie kills it.
 		NetGameHosting.singleton.ServerChangeScene(Scenes.PlayScene);
 		Engine.Step();
+		Assert.True(World.RunUntil(() => (zombie = Object.FindObjectOfType<NetZombie>()) != null && zombie.zombieSkin.activeSelf, 5f));
+		GameObject crate = new GameObject("Crate");
+		crate.AddComponent<BoxCollider>();
+		crate.AddComponent<Rigidbody>();
+		crate.transform.position = zombie.transform.position;
+		Engine.Step();
+		Assert.Empty(Engine.exceptions);
+		Assert.False(zombie.gameObject.activeSelf);
 		Assert.True(World.RunUntil(() => GameObject.Find("Canvas/GameOver") != null, 25f));
 		Assert.Null(GameObject.Find("Canvas/GameOver/Content/Player1"));
 		Assert.Empty(Engine.exceptions);
