@@ -19,7 +19,10 @@ public class MultiplayerTests
 	public void HostCreatesARoomIsReadyAndPlaysARoundToTheRanking()
 	{
 		Runner runner = World.Start("Lobby");
+		// The room's size (4) is not the inspector's default: the lobby takes the room's.
+		NetGameHosting.singleton.maxPlayers = 2;
 		runner.Execute("click NetGameHosting/ServerPanel/CreateRoom");
+		Assert.Equal(4, NetGameHosting.singleton.lobbySlots.Length);
 		Assert.True(GameObject.Find("NetGameHosting/LobbyPanel").activeSelf);
 		Assert.True(NetBroadcastRoom.singleton.CheckIfServerRunning());
 		runner.Execute("click NetGameHosting/LobbyPanel/Ready");
@@ -64,6 +67,20 @@ public class MultiplayerTests
 		Assert.Equal("Time: 0:00", NetZombieSmashManager.s_Instance.m_uiTime.text);
 		Assert.Equal("Player 1", TextAt("Canvas/GameOver/Content/Player0/Player"));
 		Assert.Equal(car.m_nZombiesHit.ToString(), TextAt("Canvas/GameOver/Content/Player0/Score"));
+		Assert.Null(GameObject.Find("Canvas/GameOver/Content/Player1"));
+
+		// A second round: the first round's car is gone from the ranking, and a crate that hits a zombie kills it.
+		NetGameHosting.singleton.ServerChangeScene(Scenes.PlayScene);
+		Engine.Step();
+		Assert.True(World.RunUntil(() => (zombie = Object.FindObjectOfType<NetZombie>()) != null && zombie.zombieSkin.activeSelf, 5f));
+		GameObject crate = new GameObject("Crate");
+		crate.AddComponent<BoxCollider>();
+		crate.AddComponent<Rigidbody>();
+		crate.transform.position = zombie.transform.position;
+		Engine.Step();
+		Assert.Empty(Engine.exceptions);
+		Assert.False(zombie.gameObject.activeSelf);
+		Assert.True(World.RunUntil(() => GameObject.Find("Canvas/GameOver") != null, 25f));
 		Assert.Null(GameObject.Find("Canvas/GameOver/Content/Player1"));
 		Assert.Empty(Engine.exceptions);
 	}
