@@ -337,7 +337,6 @@ public class AmbientController : MonoBehaviour {
 			// Fades from the current volume to zero over 2 seconds, then stops the particles and
 			// sound.
 			float startVolume = audioSourceRain.volume;
-			audioSourceRain.Play ();
 
 			float fadeOutDuration = 2.0f;
 			float timeCounter = fadeOutDuration;

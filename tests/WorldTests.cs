@@ -39,7 +39,9 @@ public class WorldTests
 		AmbientController.ActionSetLights += lights.Add;
 
 		// The first blend is at once; the second begins after it and the 35-second hold.
-		Engine.Run(45.2f);
+		// The rain sounds only with rain, at 0.5 to 0.8: a preset without rain leaves it silent.
+		AudioSource rain = System.Array.Find(ambient.gameObject.GetComponents<AudioSource>(), s => s.clip == ambient.rainSoundEffect);
+		Assert.False(World.RunUntil(() => rain.isPlaying && rain.volume > 0.8f, 45.2f));
 		Assert.Single(lights);
 		Color32 fog = RenderSettings.fogColor;
 		int preset = System.Array.FindIndex(fogs, c => c.r == fog.r && c.g == fog.g && c.b == fog.b);
