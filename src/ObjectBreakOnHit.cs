@@ -83,7 +83,9 @@ public class ObjectBreakOnHit : MonoBehaviour {
         // /!\ The LayerMask -1 means the highest unsigned value : Everything.
         if (layerMaskDestroyedBy == -1 || ((1 << other.gameObject.layer) & layerMaskDestroyedBy) != 0)
         {
-            float sqrVelocity = other.gameObject.GetComponentInParent<Rigidbody>().velocity.sqrMagnitude;
+            // A static collider such as the floor has no rigidbody and counts as still.
+            Rigidbody otherRb = other.gameObject.GetComponentInParent<Rigidbody>();
+            float sqrVelocity = otherRb != null ? otherRb.velocity.sqrMagnitude : 0f;
 
             // the velocity apply only on non-trigger collider.
             if (!isTriggerCollider && sqrVelocity < minSqrVelocityToDestroy)

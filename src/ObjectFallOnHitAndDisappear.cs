@@ -33,8 +33,9 @@ public class ObjectFallOnHitAndDisappear : MonoBehaviour {
         // A mask value of -1 means Everything, so any layer can knock the object over.
         if (layerMaskDestroyedBy.value == -1 || ((1 << other.gameObject.layer) & layerMaskDestroyedBy) != 0) {
 
-            // Throws if the hitting object has no Rigidbody on itself or any parent.
-            float magneticSomethingSqr = other.gameObject.GetComponentInParent<Rigidbody>().velocity.sqrMagnitude;
+            // Static geometry has no Rigidbody on itself or any parent and counts as still.
+            Rigidbody otherRb = other.gameObject.GetComponentInParent<Rigidbody>();
+            float magneticSomethingSqr = otherRb != null ? otherRb.velocity.sqrMagnitude : 0f;
 
             // A kinematic object ignores slow hits, while a non-kinematic one falls on any hit
             // from a matching layer.
@@ -47,7 +48,7 @@ public class ObjectFallOnHitAndDisappear : MonoBehaviour {
             rb.isKinematic = false;
             rb.WakeUp();
             magneticSomethingSqr = Mathf.Clamp(magneticSomethingSqr, 0, 50);
-            rb.AddForceAtPosition(-other.impulse, -other.contacts[0].point, ForceMode.Force);
+            rb.AddForceAtPosition(-other.impulse, other.contacts[0].point, ForceMode.Force);
 
             if (lightSwitchOnOff != null) {
                 lightSwitchOnOff.SetLightStatus(false);

@@ -64,6 +64,16 @@ public class WorldTests
 
 		// The car's front reaches the crate at z 19.5; 5 is the least speed that breaks it.
 		GameObject crate = GameObject.Find("Crate");
+		// Loose on the floor (no rigidbody) with every layer breaking it, it stays whole: the floor is still.
+		Rigidbody box = crate.GetComponent<Rigidbody>();
+		crate.GetComponent<ObjectBreakOnHit>().layerMaskDestroyedBy = -1;
+		box.isKinematic = false;
+		crate.transform.position = new Vector3(0, -0.1f, 22);
+		Engine.Step();
+		Assert.True(crate != null);
+		Assert.Empty(Engine.exceptions);
+		box.isKinematic = true;
+		crate.transform.position = new Vector3(0, 0, 22);
 		Rigidbody car = GameManager.carTransform.GetComponent<Rigidbody>();
 		car.transform.position = new Vector3(0, 0, 19.5f);
 		car.velocity = new Vector3(0, 0, 4);
@@ -81,11 +91,13 @@ public class WorldTests
 		GameObject lamp = GameObject.Find("LampPost");
 		Renderer lampRenderer = lamp.GetComponent<Renderer>();
 		Rigidbody post = lamp.GetComponent<Rigidbody>();
-		car.transform.position = new Vector3(0, 0, 36);
+		car.transform.position = new Vector3(0, 0, 35.8f);
 		car.velocity = new Vector3(0, 0, 8);
 		Engine.Step();
 		car.velocity = Vector3.zero;
 		Assert.False(post.isKinematic);
+		// Pushed at the contact, low on its side, it tips about a level axis instead of spinning upright.
+		Assert.True(Mathf.Abs(post.angularVelocity.x) > Mathf.Abs(post.angularVelocity.y), post.angularVelocity.ToString());
 		// Nothing stops a fall here (no collision response): held still, the post lies in view.
 		post.isKinematic = true;
 		Engine.Run(4f);
