@@ -101,6 +101,8 @@ public class MusicManager : MonoBehaviour
         {
             Debug.Log("Play Next Clip");
             currentSound++;
+            if (mix.Count <= currentSound)
+                currentSound = 0;
             PlayNextClip();
         }
 
@@ -192,6 +194,9 @@ public class MusicManager : MonoBehaviour
 
     public void PlayNextClip()
     {
+        // The clip that plays keeps its own timer, so a second one does not cut the next clip short.
+        if (mix[currentSound] == musicSource.clip && IsPlaying)
+            return;
         Fade(mix[currentSound], musicVolume, false, 0.6f, 3f);
         // The next clip is scheduled for the clip length plus a short pause. It uses real time, so
         // pausing does not delay it.

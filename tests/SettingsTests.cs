@@ -93,6 +93,12 @@ public class SettingsTests
 		runner.Execute("wait 2");
 		Assert.NotSame(mix, music.mix);
 		Assert.Same(music.intro, source.clip);
+		// Next song while that first intro plays keeps the intro's own timer: the filler follows it and is not cut short.
+		runner.Execute("key M");
+		runner.Execute("wait 4.25");
+		Assert.Same(music.mix[1], source.clip);
+		runner.Execute("wait 1");
+		Assert.Same(music.mix[1], source.clip);
 		Assert.Empty(Engine.exceptions);
 	}
 }
