@@ -21,8 +21,7 @@ public class LightSwitchOnOff : MonoBehaviour {
     }
 
     /// <summary>
-    /// Call the unsubscribe before destroying the object, otherwise the static event keeps a
-    /// handler for a destroyed component.
+    /// OnDestroy unsubscribes, so the static event keeps no handler for a destroyed component.
     /// </summary>
     public void SubscribeToAmbientController() {
         AmbientController.ActionSetLights += SetLightStatus;
