@@ -343,10 +343,12 @@ public class DayNightCycle : MonoBehaviour
     }
 
     /// <summary>
-    /// Halting every coroutine on death also freezes rain and any flash that is still running.
+    /// Halting every coroutine on death also freezes rain; a flash still running drops back to the
+    /// normal intensity.
     /// </summary>
     void OnDeath(MISSIONOVER deathBy) {
         StopAllCoroutines();
+        RenderSettings.ambientIntensity = m_nLightIntensity;
     }
 
     /// <summary>

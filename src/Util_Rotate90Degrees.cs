@@ -17,13 +17,15 @@ public class Util_Rotate90Degrees : MonoBehaviour {
 		// Acts as a one-shot button, stepping 0, 90, 180, 270 and back to 0, then clearing itself.
 		if (_rotateBy90) {
 			Vector3 local = transform.localEulerAngles;
-			if(local.y == 0) {
+			// Read back from the rotation, the angle is only near a step, so it is rounded first.
+			float y = Mathf.Round(local.y) % 360;
+			if(y == 0) {
 				transform.localEulerAngles = new Vector3(local.x, 90, local.z);
 			}
-			else if(local.y == 90) {
+			else if(y == 90) {
 				transform.localEulerAngles = new Vector3(local.x, 180, local.z);
 			}
-			else if(local.y == 180) {
+			else if(y == 180) {
 				transform.localEulerAngles = new Vector3(local.x, 270, local.z);
 			}
 			else {

@@ -141,12 +141,14 @@ public class AmbientController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stops cycling and any thunder or rain fade, then fades rain out from its current volume.
+	/// Stops cycling and any thunder or rain fade, drops a flash back to the normal intensity, then
+	/// fades rain out from its current volume.
 	/// </summary>
 	public void OnGameOver(MISSIONOVER deathBy)
 	{
 		isAmbientCyclingActive = false;
 		StopAllCoroutines();
+		RenderSettings.ambientIntensity = lightIntensityThunderNormal;
 		StartCoroutine(SetRain(false));
 	}
 
@@ -356,13 +358,15 @@ public class AmbientController : MonoBehaviour {
 	{
 		float delay = 1.0f;
 		int numberOfFlashes = 1;
+		// A later thundery preset starts its own loop, so this one ends once the preset changes.
+		int thunderIndex = index;
 
 		while(isThundery) {
 			// The integer Range gives 3 to 7 seconds between bursts.
 			delay = Random.Range(3, 8);
 			yield return new WaitForSeconds (delay);
 
-			if(isThundery == false)
+			if(isThundery == false || index != thunderIndex)
 				yield break;
 			
 			// numberOfFlashes is 1–3 and the loop runs numberOfFlashes-1 times, giving 0 to 2
