@@ -62,7 +62,6 @@ public class WorldTests
 		Assert.Equal(45f, haystack.eulerAngles.y, 3);
 		Assert.Null(haystack.GetComponent<Util_SnapToGrid>());
 
-		// The car's front reaches the crate at z 19.5; 5 is the least speed that breaks it.
 		GameObject crate = GameObject.Find("Crate");
 		// Loose on the floor (no rigidbody) with every layer breaking it, it stays whole: the floor is still.
 		Rigidbody box = crate.GetComponent<Rigidbody>();
@@ -74,6 +73,7 @@ public class WorldTests
 		Assert.Empty(Engine.exceptions);
 		box.isKinematic = true;
 		crate.transform.position = new Vector3(0, 0, 22);
+		// The car's front reaches the crate at z 19.5; 5 is the least speed that breaks it.
 		Rigidbody car = GameManager.carTransform.GetComponent<Rigidbody>();
 		car.transform.position = new Vector3(0, 0, 19.5f);
 		car.velocity = new Vector3(0, 0, 4);
@@ -96,7 +96,7 @@ public class WorldTests
 		Engine.Step();
 		car.velocity = Vector3.zero;
 		Assert.False(post.isKinematic);
-		// Pushed at the contact, low on its side, it tips about a level axis instead of spinning upright.
+		// Pushed at the contact, low on its near face, it tips about a level axis instead of spinning upright.
 		Assert.True(Mathf.Abs(post.angularVelocity.x) > Mathf.Abs(post.angularVelocity.y), post.angularVelocity.ToString());
 		// Nothing stops a fall here (no collision response): held still, the post lies in view.
 		post.isKinematic = true;
