@@ -32,6 +32,6 @@ public class SaveHelpers
 
     private static string GetPath()
     {
-        return Path.Combine(Application.persistentDataPath, "LBA.WPS");
+        return Application.persistentDataPath + "LBA.WPS";
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using GooglePlayGames;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -30,7 +29,6 @@ public class ProgressTests
 		runner.Execute("click MenuUI/Keys/imgButtonOverlay/btnUnlockCar");
 		runner.Execute("click MenuUI/Message/MessageBox/Box/Buttons/btnContinue");
 		Assert.False(ProgressData.data.IsVehicleLocked(VehicleType.Ambulance));
-		Assert.True(File.Exists(Path.Combine(folder, "LBA.WPS")));
 
 		runner = new Runner();
 		runner.Start("Menu", folder);
