@@ -55,7 +55,8 @@ public class Healthbar : MonoBehaviour
 
 	public void TakeDamage(int damage) {
 
-		if(GameManager.Instance.isPlayerDead)
+		// The garage's heal runs to its end (it lets the car go), so no damage is taken meanwhile.
+		if(GameManager.Instance.isPlayerDead || bHealing)
 			return;
 		
 		// Stops any running drain or low-health blink so that only one animates the back bar at a

@@ -14,6 +14,8 @@ public class InsanityBar : MonoBehaviour
 	private float insanityDepletionTime;
 	private float maxInsanity = 100;
 	private float currentInsanity = 100;
+	private bool insideGarage;
+	private bool refilling;
 
 
 	private void Awake()
@@ -90,6 +92,7 @@ public class InsanityBar : MonoBehaviour
 
 	public IEnumerator IncreaseInsanity(float fAmount)
 	{
+		refilling = true;
 		psHealth.Play ();
 		float fTime = 0.0f;
 		float fTimeColor = 0.0f;
@@ -121,9 +124,11 @@ public class InsanityBar : MonoBehaviour
 		}
 
 		imgBack.color = Color.white;
-		// Draining resumes only after the refill finishes. Interrupting the refill with
-		// StopAllCoroutines leaves draining stopped.
-		StartCoroutine(LoseInsanity());
+		refilling = false;
+		// Draining resumes only after the refill finishes, and inside a garage only when the car
+		// leaves. Interrupting the refill with StopAllCoroutines leaves draining stopped.
+		if (!insideGarage)
+			StartCoroutine(LoseInsanity());
 		psHealth.Stop ();
 	}
 
@@ -142,11 +147,13 @@ public class InsanityBar : MonoBehaviour
 
 	public void OnInsideGarage(bool bInsideGarage)
 	{
+		insideGarage = bInsideGarage;
 		if (bInsideGarage) {
 			StopAllCoroutines ();
-		} else {
+			refilling = false;
+		} else if (!refilling) {
 			// Leaving the garage restarts draining, but the flashing also starts again alongside
-			// it.
+			// it. A refill still running restarts them when it ends.
 			StartCoroutine (LoseInsanity ());
 		}
 	}

@@ -22,9 +22,11 @@ public class FuelTests
 		runner.Execute("release InGameUI/Controls/btnReverse");
 		Assert.True(World.RunUntil(() => car.insideGarage, 2f));
 		float fill = fuel.imgInsanity.fillAmount;
+		// A mission's cure as the car comes in, and a hit during the heal: the heal goes on.
+		Mission.MissionSuccess(true, 5);
 		Engine.Run(1.5f);
+		Healthbar.Damage(10);
 		Assert.True(Vector3.Distance(door.doorPosClosed.position, door.garageDoorObject.position) < 0.01f);
-		Assert.Equal(fill, fuel.imgInsanity.fillAmount);
 		Assert.Equal(0, ZombieSpawner.activeZombies);
 
 		// As the heal ends the car leaves and backs in again at once: no heal can follow that
@@ -32,6 +34,9 @@ public class FuelTests
 		bool healed = false;
 		GarageManager.OnInsideGarage += inside => healed |= !inside;
 		Assert.True(World.RunUntil(() => healed, 5f));
+		// The refill (5) ended inside, where the fuel stays stopped; leaving drains the first 2.
+		Assert.Equal(fill + 0.03f, fuel.imgInsanity.fillAmount, 3);
+		fill = fuel.imgInsanity.fillAmount;
 		Vector3 parked = car.transform.position;
 		car.transform.position = parked + new Vector3(0, 0, 15);
 		Engine.Run(0.1f);
