@@ -190,11 +190,10 @@ public class MiniMapCameraScript : MonoBehaviour
         {
             foreach (TargetInfo target in targetsList)
             {
-                // A null or destroyed target ends the whole pass, so the targets after it keep
-                // their last placement.
+                // A null or destroyed target is skipped; the targets after it are still placed.
                 if (target.targetTransform == null)
                 {
-                    break;
+                    continue;
                 }
                 // Moved to camera height so the distance measured is horizontal only.
                 Vector3 position = new Vector3(target.targetTransform.position.x, tr.position.y, target.targetTransform.position.z);

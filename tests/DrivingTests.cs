@@ -109,5 +109,12 @@ public class DrivingTests
 		Assert.False(nearMarker.arrowPointer.activeSelf);
 		Assert.Equal(22f, nearMarker.transform.position.z, 2);
 		Assert.Equal(0.55f, nearMarker.transform.localScale.x, 2);
+
+		// A destroyed target before it leaves the near one's marker following it.
+		Object.Destroy(far.gameObject);
+		Engine.Step();
+		near.position += new Vector3(5, 0, 0);
+		Engine.Step();
+		Assert.Equal(near.position.x, nearMarker.transform.position.x, 2);
 	}
 }
