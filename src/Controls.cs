@@ -39,7 +39,7 @@ public class Controls : MonoBehaviour
         if (btnReverse == null)
         {
             Debug.LogWarningFormat("GameObject {0} has variable 'btnReverse' unassigned.", gameObject.name);
-            btnReverse = transform.Find("btnGas").GetComponent<ControlButton>();
+            btnReverse = transform.Find("btnReverse").GetComponent<ControlButton>();
         }
         if (btnBrake == null)
         {
@@ -54,6 +54,7 @@ public class Controls : MonoBehaviour
         {
             btnCarPedal = CarPedal.None;
             btnCarSteering = CarSteering.None;
+            return;
         }
         // Left takes priority over right when both are held.
         if (btnLeft.isPressed)

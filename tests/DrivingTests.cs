@@ -43,6 +43,11 @@ public class DrivingTests
 		Engine.Run(0.3f);
 		Assert.InRange(car.eulerAngles.y, 200f, 355f);
 		Assert.Empty(Engine.exceptions);
+		// A dead player's held buttons steer and drive nothing.
+		GameManager.OnDeath(MISSIONOVER.FUELOUT);
+		Engine.Step();
+		Assert.Equal(CarPedal.None, Controls.btnCarPedal);
+		Assert.Equal(CarSteering.None, Controls.btnCarSteering);
 
 		runner = Level(data => data.GetSelectedVehicle().power = 10);
 		NoZombies();
