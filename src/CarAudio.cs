@@ -91,6 +91,9 @@ public class CarAudio : MonoBehaviour
 	// Every frame, we are checking the velocity of the rigidbody, to act in consequence.
 	void Update ()
     {
+        if (GameManager.Instance.isPlayerDead)
+            timeSinceDeath += Time.deltaTime;
+
         // Pitch grows with the square of speed and has no upper limit. With a rated speed of 15,
         // 7.5 m/s gives 0.25 (held up to minPitch 0.4), 15 gives 1 and 30 gives 4.
         if (timeSinceDeath < 2)
