@@ -369,9 +369,9 @@ public class CarController : MonoBehaviour
                 case CarDriveType.FourWheelDrive:
                     
 
-                    // Four-wheel drive gives each wheel the full m_CurrentTorque. The two-wheel
+                    // Four-wheel drive gives each wheel a quarter of m_CurrentTorque. The two-wheel
                     // modes give each driven wheel half.
-                    thrustTorque = accel * m_CurrentTorque;
+                    thrustTorque = accel * (m_CurrentTorque / 4f);
                     
                     for (i = 0; i < 4; i++)
                     {

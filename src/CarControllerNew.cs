@@ -137,7 +137,7 @@ public class CarControllerNew : MonoBehaviour {
 		rb.angularDrag = groundAngularDrag;
 
 		gravity = Physics.gravity.y;
-		spinningConstant = 180f / (Mathf.PI * wheelsDiameter);
+		spinningConstant = 360f / (Mathf.PI * wheelsDiameter);
 
 		//Initialize particle effects
 		wheelDriftEffect = new ParticleSystem[wheelDriftEffectPos.Length];

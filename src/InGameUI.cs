@@ -294,7 +294,7 @@ public class InGameUI : MonoBehaviour
         {
             txtTime.text = min.ToString() + ":" + sec.ToString("00");
 
-            if (sec <= 5)
+            if (min == 0 && sec <= 5)
             {
                 if (blinkingLights == null)
                 {

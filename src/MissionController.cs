@@ -84,6 +84,8 @@ public class MissionController : MonoBehaviour {
         StartNextMission -= OnStartNextMission;
         ResetMissions -= OnResetMissions;
         ZombieSpawner.ZombieKilled -= OnZombieKilled;
+        if (m_ZoneMissions != null)
+            Mission.MissionSuccess -= m_ZoneMissions.OnMissionsCompleted;
     }
 
     void OnResetMissions() {

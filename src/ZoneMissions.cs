@@ -74,8 +74,7 @@ public abstract class ZoneMissions
         m_nMissionCompleted = 0;
 		InitializeMissions();
 		m_CurrentDifficulty = DIFFCULTY.EASY;
-		// The zone subscribes for good, so every ZoneMissions instance that is created keeps
-		// getting results.
+		// The mission controller that holds this zone removes the handler when it is destroyed.
 		Mission.MissionSuccess += OnMissionsCompleted;
 	}
 
