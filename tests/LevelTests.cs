@@ -128,12 +128,18 @@ public class LevelTests
 	public void AfterASecondLevelTheStaticEventsHoldOnlyThatLevelsHandlers()
 	{
 		World.Start("FARM");
+		// The first level's car carries a turret, which listens for the death too.
+		ProgressData.data.selectedVehicle = VehicleType.MuscleCar;
+		ProgressData.data.GetSelectedVehicle().weapon = 3;
+		SceneManager.LoadScene("FARM");
 		Engine.Run(1f);
+		Assert.NotNull(Object.FindObjectOfType<TurretScriptAutoAim>());
 		SceneManager.LoadScene("Menu");
 		Engine.Run(1f);
 		SceneManager.LoadScene("FARM");
 		Engine.Run(1f);
-		System.Delegate[] events = { GameManager.OnDeath, GarageManager.OnInsideGarage, GarageManager.OnGarageAction, AmbientController.ActionSetLights, ZombieSpawner.ZombieKilled, MissionBanner.DisplayBanner, PF_Helpers.OnPlayFabAuthSuccess, ProgressData.UpdateItems };
+		System.Delegate[] events = { GameManager.OnDeath, GarageManager.OnInsideGarage, GarageManager.OnGarageAction, AmbientController.ActionSetLights, ZombieSpawner.ZombieKilled, MissionBanner.DisplayBanner, PF_Helpers.OnPlayFabAuthSuccess, ProgressData.UpdateItems,
+			Mission.MissionSuccess, InGameUI.OnMissionUpdate, InGameUI.OnTimeUpdate, InGameUI.UpdateCoins, InGameUI.UpdateZollars, InGameUI.OnMiniMapFlash };
 		foreach (System.Delegate e in events)
 			if (e != null) foreach (System.Delegate handler in e.GetInvocationList())
 			{
