@@ -43,6 +43,11 @@ public class DrivingTests
 		Engine.Run(0.3f);
 		Assert.InRange(car.eulerAngles.y, 200f, 355f);
 		Assert.Empty(Engine.exceptions);
+		// A dead player's held buttons steer and drive nothing.
+		GameManager.OnDeath(MISSIONOVER.FUELOUT);
+		Engine.Step();
+		Assert.Equal(CarPedal.None, Controls.btnCarPedal);
+		Assert.Equal(CarSteering.None, Controls.btnCarSteering);
 
 		runner = Level(data => data.GetSelectedVehicle().power = 10);
 		NoZombies();
@@ -109,5 +114,12 @@ public class DrivingTests
 		Assert.False(nearMarker.arrowPointer.activeSelf);
 		Assert.Equal(22f, nearMarker.transform.position.z, 2);
 		Assert.Equal(0.55f, nearMarker.transform.localScale.x, 2);
+
+		// A destroyed target before it leaves the near one's marker following it.
+		Object.Destroy(far.gameObject);
+		Engine.Step();
+		near.position += new Vector3(5, 0, 0);
+		Engine.Step();
+		Assert.Equal(near.position.x, nearMarker.transform.position.x, 2);
 	}
 }
