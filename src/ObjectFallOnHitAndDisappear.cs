@@ -35,11 +35,11 @@ public class ObjectFallOnHitAndDisappear : MonoBehaviour {
 
             // Static geometry has no Rigidbody on itself or any parent and counts as still.
             Rigidbody otherRb = other.gameObject.GetComponentInParent<Rigidbody>();
-            float magneticSomethingSqr = otherRb != null ? otherRb.velocity.sqrMagnitude : 0f;
+            float sqrVelocity = otherRb != null ? otherRb.velocity.sqrMagnitude : 0f;
 
             // A kinematic object ignores slow hits, while a non-kinematic one falls on any hit
             // from a matching layer.
-            if (rb.isKinematic && magneticSomethingSqr < minSqrVelocityToDestroy) {
+            if (rb.isKinematic && sqrVelocity < minSqrVelocityToDestroy) {
                 return;
             }
 
@@ -47,7 +47,7 @@ public class ObjectFallOnHitAndDisappear : MonoBehaviour {
             hasBeenHit = true;
             rb.isKinematic = false;
             rb.WakeUp();
-            magneticSomethingSqr = Mathf.Clamp(magneticSomethingSqr, 0, 50);
+            sqrVelocity = Mathf.Clamp(sqrVelocity, 0, 50);
             rb.AddForceAtPosition(-other.impulse, other.contacts[0].point, ForceMode.Force);
 
             if (lightSwitchOnOff != null) {
