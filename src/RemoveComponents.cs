@@ -10,19 +10,19 @@ public class RemoveComponents : MonoBehaviour
     {
         if (removeMeshFilter)
         {
-            MeshFilter t1;
-            t1 = GetComponent<MeshFilter>();
-            if (t1 != null) {
-                Destroy(t1);
+            MeshFilter meshFilter;
+            meshFilter = GetComponent<MeshFilter>();
+            if (meshFilter != null) {
+                Destroy(meshFilter);
             }
         }
 
         if (removeMeshRenderer)
         {
-            MeshRenderer t2;
-            t2 = GetComponent<MeshRenderer>();
-            if (t2 != null) {
-                Destroy(t2);
+            MeshRenderer meshRenderer;
+            meshRenderer = GetComponent<MeshRenderer>();
+            if (meshRenderer != null) {
+                Destroy(meshRenderer);
             }
         }
 
