@@ -175,13 +175,13 @@ public class MusicManager : MonoBehaviour
         {
             // The mix runs in groups of three (intro, filler, song). This jumps to the next
             // group's intro, so sound 4 goes to 6, and wraps to 0 after the last song.
-            int tmp = currentSound / 3;
-            tmp++;
-            if (songs.Count <= tmp)
+            int group = currentSound / 3;
+            group++;
+            if (songs.Count <= group)
             {
-                tmp = 0;
+                group = 0;
             }
-            currentSound = tmp * 3;
+            currentSound = group * 3;
         }
         PlayNextClip();
     }
