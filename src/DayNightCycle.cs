@@ -61,14 +61,14 @@ public class DayNightCycle : MonoBehaviour
             // Wraps a fraction above 1 back into the day before turning it into hours and minutes.
             if (s_fCurTime > 1f) { fCurTime = s_fCurTime - 1f; }
 
-            float fMinutes = 24 * (float)(fCurTime);
-            int nHrs = (int)fMinutes;
-            float fMins = 60 * (fMinutes - Mathf.Floor(fMinutes));
+            float fTotalHours = 24 * (float)(fCurTime);
+            int nHrs = (int)fTotalHours;
+            float fMins = 60 * (fTotalHours - Mathf.Floor(fTotalHours));
 
             // This leaves the floor of fMins, so minutes are truncated and never rounded up to 60.
-            float fMinsDecimals = fMins - (fMins - Mathf.Floor(fMins));
+            float fWholeMins = fMins - (fMins - Mathf.Floor(fMins));
 
-            return string.Format("{0}:{1}", nHrs.ToString("00"), fMinsDecimals.ToString("00"));
+            return string.Format("{0}:{1}", nHrs.ToString("00"), fWholeMins.ToString("00"));
         }
     }
 
@@ -87,8 +87,8 @@ public class DayNightCycle : MonoBehaviour
             float fCurHour = (float)(s_fTotalTime - GetTotalDays);
             float fTotalHours = 24 * fCurHour;  //multiply by 24 to get total hours
             float fTotalMins = 60 * (fTotalHours - Mathf.Floor(fTotalHours));
-            float fMinsDecimals = fTotalMins - (fTotalMins - Mathf.Floor(fTotalMins));
-            return (int)fMinsDecimals;
+            float fWholeMins = fTotalMins - (fTotalMins - Mathf.Floor(fTotalMins));
+            return (int)fWholeMins;
         }
     }
 
@@ -146,9 +146,9 @@ public class DayNightCycle : MonoBehaviour
 
         // A cycle runs from the current time to a target minute: 1080 ends at 18:00, and 1860 is
         // 1440 + 420, which is 07:00 of the next day, so night crosses midnight.
-        int nStartTime = 1080; //18H00, 18:00 == 6PM
-        if (s_bNightTime) { nStartTime = 1860; } //31H00 == 7AM (/60)
-        float fCycleEnd = GetEndTimePercentage(s_fCurTime, nStartTime, 0);
+        int nEndTime = 1080; //18H00, 18:00 == 6PM
+        if (s_bNightTime) { nEndTime = 1860; } //31H00 == 7AM (/60)
+        float fCycleEnd = GetEndTimePercentage(s_fCurTime, nEndTime, 0);
 
         float fTime = 0;                                                    //Making this a local variable instead of a global variable
         float fDelay = (s_bNightTime) ? m_fNightCycleTime : m_fDayCycleTime;
