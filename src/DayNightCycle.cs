@@ -61,7 +61,7 @@ public class DayNightCycle : MonoBehaviour
             // Wraps a fraction above 1 back into the day before turning it into hours and minutes.
             if (s_fCurTime > 1f) { fCurTime = s_fCurTime - 1f; }
 
-            float fTotalHours = 24 * (float)(fCurTime);
+            float fTotalHours = 24 * fCurTime;
             int nHrs = (int)fTotalHours;
             float fMins = 60 * (fTotalHours - Mathf.Floor(fTotalHours));
 
@@ -77,14 +77,14 @@ public class DayNightCycle : MonoBehaviour
     }
     public static int GetTotalHours {
         get {
-            float fCurHour = (float)(s_fTotalTime - (float)GetTotalDays);
+            float fCurHour = s_fTotalTime - GetTotalDays;
             float fTotalHours = 24 * fCurHour;  //multiply by 24 to get total hours
             return (int)fTotalHours;
         }
     }
     public static int GetTotalMinutes {
         get {
-            float fCurHour = (float)(s_fTotalTime - GetTotalDays);
+            float fCurHour = s_fTotalTime - GetTotalDays;
             float fTotalHours = 24 * fCurHour;  //multiply by 24 to get total hours
             float fTotalMins = 60 * (fTotalHours - Mathf.Floor(fTotalHours));
             float fWholeMins = fTotalMins - (fTotalMins - Mathf.Floor(fTotalMins));
@@ -329,7 +329,7 @@ public class DayNightCycle : MonoBehaviour
 
     void UpdateTime() {
         int nTotalDays = (int)s_fTotalTime;
-        float curTime = (float)(s_fTotalTime - nTotalDays);
+        float curTime = s_fTotalTime - nTotalDays;
         float fTotalHours = 24 * curTime;  //multiply by 24 to get total hours
 
         int nHrs = (int)fTotalHours;
@@ -361,7 +361,7 @@ public class DayNightCycle : MonoBehaviour
 
         // From 18:00 to 1860 the difference is 780 minutes, giving an end of 1860/1440 ≈ 1.29.
         int minDifferent = Mathf.Abs(nActualEndTime - minagain);
-        minDifferent += (int)Random.Range(-nRange, nRange);
+        minDifferent += Random.Range(-nRange, nRange);
         minagain += minDifferent;
 
         float minPercentage = MinToPercentage(minagain);

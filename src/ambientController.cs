@@ -275,7 +275,7 @@ public class AmbientController : MonoBehaviour {
 
 				// Can exceed 1 on the last step; Color32.Lerp clamps, so the target color is
 				// reached exactly.
-				percentage = (float)(time / transitionTime);
+				percentage = time / transitionTime;
 
 				Color32 fogCol 	= Color32.Lerp(fogStartCol	, targetAmbient._FogColor	, percentage);
 				Color32 ambCol 	= Color32.Lerp(ambStartCol	, targetAmbient._AmbientColor, percentage);
