@@ -61,14 +61,14 @@ public class DayNightCycle : MonoBehaviour
             // Wraps a fraction above 1 back into the day before turning it into hours and minutes.
             if (s_fCurTime > 1f) { fCurTime = s_fCurTime - 1f; }
 
-            float fMinutes = 24 * (float)(fCurTime);
-            int nHrs = (int)fMinutes;
-            float fMins = 60 * (fMinutes - Mathf.Floor(fMinutes));
+            float fTotalHours = 24 * fCurTime;
+            int nHrs = (int)fTotalHours;
+            float fMins = 60 * (fTotalHours - Mathf.Floor(fTotalHours));
 
             // This leaves the floor of fMins, so minutes are truncated and never rounded up to 60.
-            float fMinsDecimals = fMins - (fMins - Mathf.Floor(fMins));
+            float fWholeMins = fMins - (fMins - Mathf.Floor(fMins));
 
-            return string.Format("{0}:{1}", nHrs.ToString("00"), fMinsDecimals.ToString("00"));
+            return string.Format("{0}:{1}", nHrs.ToString("00"), fWholeMins.ToString("00"));
         }
     }
 
@@ -77,18 +77,18 @@ public class DayNightCycle : MonoBehaviour
     }
     public static int GetTotalHours {
         get {
-            float fCurHour = (float)(s_fTotalTime - (float)GetTotalDays);
+            float fCurHour = s_fTotalTime - GetTotalDays;
             float fTotalHours = 24 * fCurHour;  //multiply by 24 to get total hours
             return (int)fTotalHours;
         }
     }
     public static int GetTotalMinutes {
         get {
-            float fCurHour = (float)(s_fTotalTime - GetTotalDays);
+            float fCurHour = s_fTotalTime - GetTotalDays;
             float fTotalHours = 24 * fCurHour;  //multiply by 24 to get total hours
             float fTotalMins = 60 * (fTotalHours - Mathf.Floor(fTotalHours));
-            float fMinsDecimals = fTotalMins - (fTotalMins - Mathf.Floor(fTotalMins));
-            return (int)fMinsDecimals;
+            float fWholeMins = fTotalMins - (fTotalMins - Mathf.Floor(fTotalMins));
+            return (int)fWholeMins;
         }
     }
 
@@ -146,9 +146,9 @@ public class DayNightCycle : MonoBehaviour
 
         // A cycle runs from the current time to a target minute: 1080 ends at 18:00, and 1860 is
         // 1440 + 420, which is 07:00 of the next day, so night crosses midnight.
-        int nStartTime = 1080; //18H00, 18:00 == 6PM
-        if (s_bNightTime) { nStartTime = 1860; } //31H00 == 7AM (/60)
-        float fCycleEnd = GetEndTimePercentage(s_fCurTime, nStartTime, 0);
+        int nEndTime = 1080; //18H00, 18:00 == 6PM
+        if (s_bNightTime) { nEndTime = 1860; } //31H00 == 7AM (/60)
+        float fCycleEnd = GetEndTimePercentage(s_fCurTime, nEndTime, 0);
 
         float fTime = 0;                                                    //Making this a local variable instead of a global variable
         float fDelay = (s_bNightTime) ? m_fNightCycleTime : m_fDayCycleTime;
@@ -329,7 +329,7 @@ public class DayNightCycle : MonoBehaviour
 
     void UpdateTime() {
         int nTotalDays = (int)s_fTotalTime;
-        float curTime = (float)(s_fTotalTime - nTotalDays);
+        float curTime = s_fTotalTime - nTotalDays;
         float fTotalHours = 24 * curTime;  //multiply by 24 to get total hours
 
         int nHrs = (int)fTotalHours;
@@ -361,7 +361,7 @@ public class DayNightCycle : MonoBehaviour
 
         // From 18:00 to 1860 the difference is 780 minutes, giving an end of 1860/1440 ≈ 1.29.
         int minDifferent = Mathf.Abs(nActualEndTime - minagain);
-        minDifferent += (int)Random.Range(-nRange, nRange);
+        minDifferent += Random.Range(-nRange, nRange);
         minagain += minDifferent;
 
         float minPercentage = MinToPercentage(minagain);
