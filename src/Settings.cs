@@ -87,21 +87,20 @@ public class Settings : MonoBehaviour, IMenuPage
     {
         // Links each tab to its neighbours so a controller or keyboard can move left and right;
         // the first tab has no left link and the last no right link.
-        for (int a = 0; a < tabs.Length; ++a)
+        for (int i = 0; i < tabs.Length; ++i)
         {
-            var i = tabs[a];
-            i.OnSelected += SwitchTab;
+            tabs[i].OnSelected += SwitchTab;
 
             var newNavigation = new Navigation();
-            if (0 <= a - 1)
+            if (0 <= i - 1)
             {
-                newNavigation.selectOnLeft = tabs[a - 1].GetComponent<Selectable>();
+                newNavigation.selectOnLeft = tabs[i - 1].GetComponent<Selectable>();
             }
-            if (a + 1 < tabs.Length)
+            if (i + 1 < tabs.Length)
             {
-                newNavigation.selectOnRight = tabs[a + 1].GetComponent<Selectable>();
+                newNavigation.selectOnRight = tabs[i + 1].GetComponent<Selectable>();
             }
-            tabs[a].SetNavigation(newNavigation);
+            tabs[i].SetNavigation(newNavigation);
         }
     }
 

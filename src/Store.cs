@@ -112,21 +112,20 @@ public class Store : MonoBehaviour, IMenuPage
     /// </summary>
     void Start()
     {
-        for (int a = 0; a < tabs.Length; ++a)
+        for (int i = 0; i < tabs.Length; ++i)
         {
-            var i = tabs[a];
-            i.OnSelected += SwitchTab;
+            tabs[i].OnSelected += SwitchTab;
 
             var newNavigation = new Navigation();
-            if (0 <= a - 1)
+            if (0 <= i - 1)
             {
-                newNavigation.selectOnLeft = tabs[a - 1].GetComponent<Selectable>();
+                newNavigation.selectOnLeft = tabs[i - 1].GetComponent<Selectable>();
             }
-            if (a + 1 < tabs.Length)
+            if (i + 1 < tabs.Length)
             {
-                newNavigation.selectOnRight = tabs[a + 1].GetComponent<Selectable>();
+                newNavigation.selectOnRight = tabs[i + 1].GetComponent<Selectable>();
             }
-            tabs[a].SetNavigation(newNavigation);
+            tabs[i].SetNavigation(newNavigation);
         }
 
         Open();
