@@ -38,18 +38,18 @@ public class Message : MonoBehaviour
         }
         // Left and right on either button always move to the other, so a gamepad cannot leave the
         // dialog.
-        Navigation nav;
-        nav = new Navigation();
-        nav.selectOnLeft = btnCancel;
-        nav.selectOnRight = btnCancel;
-        nav.mode = Navigation.Mode.Explicit;
-        btnContinue.navigation = nav;
-        Navigation nav2;
-        nav2 = new Navigation();
-        nav2.selectOnLeft = btnContinue;
-        nav2.selectOnRight = btnContinue;
-        nav2.mode = Navigation.Mode.Explicit;
-        btnCancel.navigation = nav2;
+        Navigation continueNavigation;
+        continueNavigation = new Navigation();
+        continueNavigation.selectOnLeft = btnCancel;
+        continueNavigation.selectOnRight = btnCancel;
+        continueNavigation.mode = Navigation.Mode.Explicit;
+        btnContinue.navigation = continueNavigation;
+        Navigation cancelNavigation;
+        cancelNavigation = new Navigation();
+        cancelNavigation.selectOnLeft = btnContinue;
+        cancelNavigation.selectOnRight = btnContinue;
+        cancelNavigation.mode = Navigation.Mode.Explicit;
+        btnCancel.navigation = cancelNavigation;
     }
 
     public void OnEnable()
