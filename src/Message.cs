@@ -38,14 +38,12 @@ public class Message : MonoBehaviour
         }
         // Left and right on either button always move to the other, so a gamepad cannot leave the
         // dialog.
-        Navigation continueNavigation;
-        continueNavigation = new Navigation();
+        Navigation continueNavigation = new Navigation();
         continueNavigation.selectOnLeft = btnCancel;
         continueNavigation.selectOnRight = btnCancel;
         continueNavigation.mode = Navigation.Mode.Explicit;
         btnContinue.navigation = continueNavigation;
-        Navigation cancelNavigation;
-        cancelNavigation = new Navigation();
+        Navigation cancelNavigation = new Navigation();
         cancelNavigation.selectOnLeft = btnContinue;
         cancelNavigation.selectOnRight = btnContinue;
         cancelNavigation.mode = Navigation.Mode.Explicit;
