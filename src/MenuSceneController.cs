@@ -19,11 +19,9 @@ public class MenuSceneController : MonoBehaviour
 
     void Awake()
     {
-        var _keysMenu = menu.keysMenu;
-        _keysMenu.OnVehicleChanged += ChangeCar;
+        menu.keysMenu.OnVehicleChanged += ChangeCar;
 
-        var _zonesMenu = menu.zonesMenu;
-        _zonesMenu.OnZoneChanged += ChangeZone;
+        menu.zonesMenu.OnZoneChanged += ChangeZone;
     }
 
     void Start()
