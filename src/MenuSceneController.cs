@@ -43,7 +43,7 @@ public class MenuSceneController : MonoBehaviour
     public void ChangeZone(AreaType area)
     {
         // zones is indexed by AreaType, so its order must match the enum.
-        SceneSettings _zone = zones[(int)area];
+        SceneSettings zone = zones[(int)area];
 
         // Hides every child of the root, including this object if it sits under that root, before
         // the chosen zone scene is shown.
@@ -52,6 +52,6 @@ public class MenuSceneController : MonoBehaviour
             t.gameObject.SetActive(false);
         }
 
-        _zone.scene.SetActive(true);
+        zone.scene.SetActive(true);
     }
 }
