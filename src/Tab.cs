@@ -37,7 +37,7 @@ public class Tab : MonoBehaviour, ISelectHandler
         newNavigation.mode = Navigation.Mode.Explicit;
         if (firstSelected)
         {
-            newNavigation.selectOnDown = this.firstSelected;
+            newNavigation.selectOnDown = firstSelected;
         }
         button.navigation = newNavigation;
     }
