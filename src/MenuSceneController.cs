@@ -19,11 +19,9 @@ public class MenuSceneController : MonoBehaviour
 
     void Awake()
     {
-        var _keysMenu = menu.keysMenu;
-        _keysMenu.OnVehicleChanged += ChangeCar;
+        menu.keysMenu.OnVehicleChanged += ChangeCar;
 
-        var _zonesMenu = menu.zonesMenu;
-        _zonesMenu.OnZoneChanged += ChangeZone;
+        menu.zonesMenu.OnZoneChanged += ChangeZone;
     }
 
     void Start()
@@ -45,7 +43,7 @@ public class MenuSceneController : MonoBehaviour
     public void ChangeZone(AreaType area)
     {
         // zones is indexed by AreaType, so its order must match the enum.
-        SceneSettings _zone = zones[(int)area];
+        SceneSettings zone = zones[(int)area];
 
         // Hides every child of the root, including this object if it sits under that root, before
         // the chosen zone scene is shown.
@@ -54,6 +52,6 @@ public class MenuSceneController : MonoBehaviour
             t.gameObject.SetActive(false);
         }
 
-        _zone.scene.SetActive(true);
+        zone.scene.SetActive(true);
     }
 }
