@@ -135,7 +135,7 @@ public class Data {
 
     public int RoundToTen(float i) {
         // Mathf.RoundToInt rounds halves to even, so 125 gives 120 and 135 gives 140.
-        return (int)(UnityEngine.Mathf.RoundToInt(i / 10) * 10);
+        return UnityEngine.Mathf.RoundToInt(i / 10) * 10;
     }
 
     public int GetAvailableFunds(CurrencyType currency) {

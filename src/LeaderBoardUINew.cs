@@ -144,7 +144,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 
 		for (int i = 0; i < nResult; i++) 
 		{
-			GameObject prefabRow = Instantiate (m_prefabRow) as GameObject;
+			GameObject prefabRow = Instantiate (m_prefabRow);
 			prefabRow.transform.SetParent(m_rectContent.transform, false);
 			prefabRow.name = "Row" + i;
 
