@@ -133,9 +133,9 @@ public class Data {
         return 0;
     }
 
-    public int RoundToTen(float i) {
+    public int RoundToTen(float value) {
         // Mathf.RoundToInt rounds halves to even, so 125 gives 120 and 135 gives 140.
-        return UnityEngine.Mathf.RoundToInt(i / 10) * 10;
+        return UnityEngine.Mathf.RoundToInt(value / 10) * 10;
     }
 
     public int GetAvailableFunds(CurrencyType currency) {

@@ -343,14 +343,14 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 	public void GetHighScores()
 	{
 		StartCoroutine (OnRequestPending ());
-		var fileName = Global.GetHighScoreName(m_currentAreaType);
+		var statisticName = Global.GetHighScoreName(m_currentAreaType);
 		if(nCurrentSelected == LEADERBOARD_TYPE.WEEKLY)
 		{
-			fileName = Global.GetWeeklyScore(fileName);
+			statisticName = Global.GetWeeklyScore(statisticName);
 		}
 
 		int nRowsDeleted = m_nRowsDeleted;
-		Leaderboard_Helpers.GetHighScore(m_nNoOfRows, fileName, result => { if (nRowsDeleted == m_nRowsDeleted) OnGetHighScoresSucess(result); }, OnGetHighScoresError );
+		Leaderboard_Helpers.GetHighScore(m_nNoOfRows, statisticName, result => { if (nRowsDeleted == m_nRowsDeleted) OnGetHighScoresSucess(result); }, OnGetHighScoresError );
 	}
 
 	void OnGetHighScoresSucess(GetLeaderboardAroundCurrentUserResult result)

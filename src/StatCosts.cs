@@ -6,8 +6,8 @@ public class StatCosts {
 	public int starting = 10;
 	public float gpRatio = 1.25f;
 
-	public StatCosts(int starting, float increment) {
+	public StatCosts(int starting, float gpRatio) {
 		this.starting = starting;
-		this.gpRatio = increment;
+		this.gpRatio = gpRatio;
 	}
 }
