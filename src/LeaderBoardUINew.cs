@@ -144,7 +144,7 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 
 		for (int i = 0; i < nResult; i++) 
 		{
-			GameObject prefabRow = Instantiate (m_prefabRow) as GameObject;
+			GameObject prefabRow = Instantiate (m_prefabRow);
 			prefabRow.transform.SetParent(m_rectContent.transform, false);
 			prefabRow.name = "Row" + i;
 
@@ -343,14 +343,14 @@ public class LeaderBoardUINew : MonoBehaviour, IMenuPage
 	public void GetHighScores()
 	{
 		StartCoroutine (OnRequestPending ());
-		var fileName = Global.GetHighScoreName(m_currentAreaType);
+		var statisticName = Global.GetHighScoreName(m_currentAreaType);
 		if(nCurrentSelected == LEADERBOARD_TYPE.WEEKLY)
 		{
-			fileName = Global.GetWeeklyScore(fileName);
+			statisticName = Global.GetWeeklyScore(statisticName);
 		}
 
 		int nRowsDeleted = m_nRowsDeleted;
-		Leaderboard_Helpers.GetHighScore(m_nNoOfRows, fileName, result => { if (nRowsDeleted == m_nRowsDeleted) OnGetHighScoresSucess(result); }, OnGetHighScoresError );
+		Leaderboard_Helpers.GetHighScore(m_nNoOfRows, statisticName, result => { if (nRowsDeleted == m_nRowsDeleted) OnGetHighScoresSucess(result); }, OnGetHighScoresError );
 	}
 
 	void OnGetHighScoresSucess(GetLeaderboardAroundCurrentUserResult result)
