@@ -49,7 +49,7 @@ public class CameraFollow : MonoBehaviour
 
         // fwd is still zero before the first FixedUpdate, so the camera starts straight above the
         // player at five times the far height (150 with the default 30) and then eases down.
-        target = player.position - fwd * (float)farPosOffsetZ * 5 + Vector3.up * (float)farPosOffsetY * 5;
+        target = player.position - fwd * farPosOffsetZ * 5 + Vector3.up * farPosOffsetY * 5;
 
         tr.position = target;
         tr.LookAt(player.position);
@@ -66,13 +66,13 @@ public class CameraFollow : MonoBehaviour
         fwd = new Vector3(fwd.x, 0, fwd.z);
 
         fwd.Normalize();
-        target = player.position - fwd * (float)farPosOffsetZ + Vector3.up * (float)farPosOffsetY;
+        target = player.position - fwd * farPosOffsetZ + Vector3.up * farPosOffsetY;
 
         // The near view is used when something on this mask is within 10 units above the player,
         // or blocks the line to the far spot.
         if(Physics.Raycast(player.position, Vector3.up, 10.0f, layerMaskLowerCamera) || Physics.Linecast(player.position, this.target, layerMaskLowerCamera))
         {
-            target = player.position - fwd * (float)nearPosOffsetZ + Vector3.up * (float)nearPosOffsetY;
+            target = player.position - fwd * nearPosOffsetZ + Vector3.up * nearPosOffsetY;
             // Speed times the step time is the share of the gap closed per step, e.g. 5 × 0.02 =
             // 10%.
             tr.position = Vector3.Lerp(tr.position, target,
@@ -87,7 +87,7 @@ public class CameraFollow : MonoBehaviour
             {
                 // The camera moves to just 2 units behind at full height, nearly overhead, so
                 // buildings cannot hide the car.
-                target = player.position - fwd * 2 + Vector3.up * (float)farPosOffsetY;
+                target = player.position - fwd * 2 + Vector3.up * farPosOffsetY;
             }
 
             tr.position = Vector3.Lerp(tr.position, target, 

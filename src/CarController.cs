@@ -123,7 +123,7 @@ public class CarController : MonoBehaviour
         {
             // The prefab needs a ParticleSystem on its root. Each instance is parented to its
             // anchor so it follows the wheel.
-            GameObject effectInstance = (Instantiate(wheelDriftEffectPrefab, wheelDriftEffectPos[i].position, wheelDriftEffectPos[i].rotation)) as GameObject;
+            GameObject effectInstance = Instantiate(wheelDriftEffectPrefab, wheelDriftEffectPos[i].position, wheelDriftEffectPos[i].rotation);
             effectInstance.transform.parent = wheelDriftEffectPos[i];
             wheelDriftEffect[i] = effectInstance.GetComponent<ParticleSystem>();
         }
@@ -156,7 +156,7 @@ public class CarController : MonoBehaviour
         // Initialize turret
         if(equipTurret)
         {
-            GameObject Turret = (Instantiate(turretPrefab, turretPosition.position, turretPosition.rotation)) as GameObject;
+            GameObject Turret = Instantiate(turretPrefab, turretPosition.position, turretPosition.rotation);
             Turret.transform.parent = turretPosition;
         }        
     }

@@ -142,7 +142,7 @@ public class CarControllerNew : MonoBehaviour {
 		//Initialize particle effects
 		wheelDriftEffect = new ParticleSystem[wheelDriftEffectPos.Length];
 		for(int i = 0; i < wheelDriftEffectPos.Length; i++) {
-			GameObject driftEffectRef = Instantiate(wheelDriftEffectPrefab, wheelDriftEffectPos[i].position, wheelDriftEffectPos[i].rotation) as GameObject;
+			GameObject driftEffectRef = Instantiate(wheelDriftEffectPrefab, wheelDriftEffectPos[i].position, wheelDriftEffectPos[i].rotation);
 			driftEffectRef.transform.parent = wheelDriftEffectPos[i];
 			wheelDriftEffect[i] = driftEffectRef.GetComponent<ParticleSystem>();
 		}
@@ -508,7 +508,7 @@ public class CarControllerNew : MonoBehaviour {
 		}
 
 		//Create the turret object and align it with the car
-		GameObject turretObject = Instantiate(turretPrefab, turretPosition.position, turretPosition.rotation) as GameObject;
+		GameObject turretObject = Instantiate(turretPrefab, turretPosition.position, turretPosition.rotation);
 		turretObject.transform.parent = turretPosition;
 
 		//Set up turret's parameters

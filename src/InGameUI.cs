@@ -230,7 +230,7 @@ public class InGameUI : MonoBehaviour
 
     void OpenSettings()
     {
-        settingsWindow = Instantiate(settingsPrefab) as GameObject;
+        settingsWindow = Instantiate(settingsPrefab);
         Settings settingsScript = settingsWindow.GetComponentInChildren<Settings>(true);
         settingsScript.OnClose += CloseSettings;
         settingsScript.Initialise();

@@ -128,7 +128,7 @@ public class MiniMapCameraScript : MonoBehaviour
         }
 
         // Spawned far away so it stays out of view until the next Update places it.
-        Transform markerTransform = ((GameObject) Instantiate(mapMarker, new Vector3(1000.0f, 1000.0f, 1000.0f), Quaternion.identity)).transform;
+        Transform markerTransform = Instantiate(mapMarker, new Vector3(1000.0f, 1000.0f, 1000.0f), Quaternion.identity).transform;
         MiniMapTargetMarker markerScripts = markerTransform.GetComponent<MiniMapTargetMarker>();
 
         TargetInfo newTarget = new TargetInfo();
