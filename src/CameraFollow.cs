@@ -70,7 +70,7 @@ public class CameraFollow : MonoBehaviour
 
         // The near view is used when something on this mask is within 10 units above the player,
         // or blocks the line to the far spot.
-        if(Physics.Raycast(player.position, Vector3.up, 10.0f, layerMaskLowerCamera) || Physics.Linecast(player.position, this.target, layerMaskLowerCamera))
+        if(Physics.Raycast(player.position, Vector3.up, 10.0f, layerMaskLowerCamera) || Physics.Linecast(player.position, target, layerMaskLowerCamera))
         {
             target = player.position - fwd * nearPosOffsetZ + Vector3.up * nearPosOffsetY;
             // Speed times the step time is the share of the gap closed per step, e.g. 5 × 0.02 =
