@@ -209,12 +209,12 @@ public class Death : MonoBehaviour {
 		txtEarnedCoins.text = coinsEarned.ToString();
 		m_txtZombiesKilledNumber.text = "0";
 		
-		string name = Global.GetHighScoreName() ;
+		string statisticName = Global.GetHighScoreName() ;
         // Read before UpdateHighscore runs, since that call may overwrite the stored area score
         // being compared.
         bool bNewHighscore = ProgressData.data.areaHighScore[(int)ProgressData.data.selectedArea] < zombiesKilled;
-        ProgressData.UpdateHighscore(zombiesKilled, name, Global.GetCarExtraData(name), ((int)ProgressData.data.selectedVehicle).ToString());
-        ProgressData.UpdateHighscore(zombiesKilled, Global.GetWeeklyScore(name), Global.GetCarExtraDataWeekly(name), ((int)ProgressData.data.selectedVehicle).ToString());
+        ProgressData.UpdateHighscore(zombiesKilled, statisticName, Global.GetCarExtraData(statisticName), ((int)ProgressData.data.selectedVehicle).ToString());
+        ProgressData.UpdateHighscore(zombiesKilled, Global.GetWeeklyScore(statisticName), Global.GetCarExtraDataWeekly(statisticName), ((int)ProgressData.data.selectedVehicle).ToString());
 
 		float fTime = 0.0f;
 		Vehicle vehicle = ProgressData.data.vehicles[ProgressData.data.selectedVehicle];

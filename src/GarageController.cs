@@ -88,11 +88,11 @@ public class GarageController : MonoBehaviour
         }
 
         // Set Beacons
-        GameObject tmp = Instantiate(prefabBeacon, Vector3.zero, prefabBeacon.transform.localRotation);
+        GameObject beacon = Instantiate(prefabBeacon, Vector3.zero, prefabBeacon.transform.localRotation);
         // worldPositionStays is false, so the zero position becomes the beacon's local offset
         // under posBeacon.
-        tmp.transform.SetParent(posBeacon, false);
-        psBeacon = tmp.GetComponent<ParticleSystem>();
+        beacon.transform.SetParent(posBeacon, false);
+        psBeacon = beacon.GetComponent<ParticleSystem>();
 
         // GameManager.carTransform must be assigned, with a CarController on it, before this Start
         // runs.

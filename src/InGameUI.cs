@@ -171,9 +171,9 @@ public class InGameUI : MonoBehaviour
 
             showTutorial = () =>
             {
-                bool missionTutorialShown2 = System.Convert.ToBoolean(PlayerPrefs.GetInt(PP_MissionTutorialShown));
+                bool alreadyShown = System.Convert.ToBoolean(PlayerPrefs.GetInt(PP_MissionTutorialShown));
 
-                if (!missionTutorialShown2)
+                if (!alreadyShown)
                 {
                     GetComponent<Canvas>().sortingOrder = 5;
 
