@@ -146,13 +146,12 @@ public class Healthbar : MonoBehaviour
 
 	public IEnumerator LerpHealth(float startHealth, float endHealth, float duration, Image img) {
 		float elapsedTime = 0.0f;
-		float start = startHealth;
 		while (elapsedTime < 1.0f)
 		{
 			elapsedTime += Time.deltaTime / duration;
 			// shownHealth tracks what is on screen so the next drain starts from the shown value,
 			// not the stored one.
-			shownHealth = Mathf.Lerp(start, endHealth, elapsedTime);
+			shownHealth = Mathf.Lerp(startHealth, endHealth, elapsedTime);
 			img.fillAmount = Global.GetFillAmount(shownHealth, maxHealth, 0.03f);
 			yield return null;
 		}
