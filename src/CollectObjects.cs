@@ -17,7 +17,7 @@ public class CollectObjects : InstantDelete
         Transform[] possibleLocations = (Transform[])data.m_extraObjects;
         for (int i = 0; i < possibleLocations.Length; i++)
         {
-            var _obj = Instantiate(collectiblePrefab, possibleLocations[i].position, Quaternion.identity) as GameObject;
+            var _obj = Instantiate(collectiblePrefab, possibleLocations[i].position, Quaternion.identity);
 
             CollectibleWaypoint _collectible = _obj.GetComponent<CollectibleWaypoint>();
             // m_extraObject is treated as a CollectibleType value to choose the look.

@@ -19,7 +19,7 @@ public class SavePeople : DelayedDelete {
 		m_ZombieSpawner.MissionZombiesSpawn(areaLocation, m_data.m_nObjectivesToComplete);
 
 		//Instantiate a person
-		m_objCharacter = (GameObject) Instantiate((GameObject)data.m_extraObjects[0], ((Transform)data.m_extraObjects[1]).position, ((Transform)data.m_extraObjects[1]).rotation);
+		m_objCharacter = Instantiate((GameObject)data.m_extraObjects[0], ((Transform)data.m_extraObjects[1]).position, ((Transform)data.m_extraObjects[1]).rotation);
 
         if (data.m_extraObjects[2] != null) {
             var render = m_objCharacter.GetComponentInChildren<SkinnedMeshRenderer>();

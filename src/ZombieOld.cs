@@ -182,7 +182,7 @@ public class ZombieOld : MonoBehaviour
         capsuleCollider.enabled = false;
         if (showDeathEffect)
         {
-            GameObject o = Instantiate(deathParticleEffect, tr.position + Vector3.up * 1.5f, tr.rotation) as GameObject;
+            GameObject o = Instantiate(deathParticleEffect, tr.position + Vector3.up * 1.5f, tr.rotation);
             Destroy(o, 2.0f);
         }
         // Death never destroys the object; Init respawns it somewhere else.
