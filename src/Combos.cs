@@ -43,7 +43,7 @@ public class Combos : MonoBehaviour
         if (!m_bComboRunning) 
             StartCoroutine(ZombieComboTimeout());
         // Triggers at 3, 6, 9 and so on, restarting any image still showing.
-        if (((m_nZombiesKilled % 3) == 0))
+        if (m_nZombiesKilled % 3 == 0)
         {
 
             if (m_ShowText != null)

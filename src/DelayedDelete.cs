@@ -14,7 +14,7 @@ public abstract class DelayedDelete : Mission
 
         base.MissionComplete();
         // Running coroutines are stopped, so only the distance-based delete keeps going.
-        this.StopAllCoroutines();
+        StopAllCoroutines();
         StartCoroutine(DeleteAfterDistance());
     }
 

@@ -27,7 +27,7 @@ public class DisplayObjective : MonoBehaviour
         // Subscribes to the static event, so the handler fires for every mission.
         Mission.MissionSuccess += MissionSuccess;
 
-        showText = new UnityAction<string>(OnShowText);
+        showText = OnShowText;
     }
 
     void OnDestroy()

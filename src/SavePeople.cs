@@ -23,7 +23,7 @@ public class SavePeople : DelayedDelete {
 
         if (data.m_extraObjects[2] != null) {
             var render = m_objCharacter.GetComponentInChildren<SkinnedMeshRenderer>();
-            render.material = ((Material)data.m_extraObjects[2]);
+            render.material = (Material)data.m_extraObjects[2];
         }
 
 		m_carTransform = GameManager.carTransform;
