@@ -36,8 +36,6 @@ public class MissionBanner : MonoBehaviour
         m_txtName = textparent.FindChild("txtMissionName").GetComponent<Text>();
         m_txtCoins = textparent.FindChild("txtCoins").GetComponent<Text>();
         m_txtDecription = textparent.FindChild("txtDescription").GetComponent<Text>();
-        // Static hook that other code calls to show the banner. Every banner's Awake adds itself
-        // here and its OnDestroy removes it.
         DisplayBanner += ShowBanner;
     }
 
