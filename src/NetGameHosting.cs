@@ -106,7 +106,7 @@ public class NetGameHosting : NetworkLobbyManager
 		
 		
 		// If there is no start position, the player spawns at the origin with no rotation.
-		GameObject myPlayer = (GameObject)(Instantiate(gamePlayerPrefab, pos, rot));
+		GameObject myPlayer = Instantiate(gamePlayerPrefab, pos, rot);
 
 		return myPlayer;
 	} 

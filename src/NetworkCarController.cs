@@ -193,7 +193,7 @@ public class NetworkCarController : NetworkBehaviour
         {
             Transform tr = trs[i];
             Debug.DrawRay(tr.position, -tr.up * this.m_fGroundCheckDistance, Color.yellow);
-            if (Physics.Raycast(tr.position, -tr.up, this.m_fGroundCheckDistance, (int)this.m_lmGround))
+            if (Physics.Raycast(tr.position, -tr.up, this.m_fGroundCheckDistance, this.m_lmGround))
             {
                 return true;
             }
