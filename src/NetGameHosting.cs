@@ -106,9 +106,7 @@ public class NetGameHosting : NetworkLobbyManager
 		
 		
 		// If there is no start position, the player spawns at the origin with no rotation.
-		GameObject myPlayer = Instantiate(gamePlayerPrefab, pos, rot);
-
-		return myPlayer;
+		return Instantiate(gamePlayerPrefab, pos, rot);
 	} 
 
 	

@@ -187,11 +187,9 @@ public class NetworkCarController : NetworkBehaviour
 
     private bool IsGrounded()
     {
-        Transform[] trs = m_trWheelsGroundCheck;
         // One wheel probe hitting the ground layer is enough to count as grounded.
-        for (int i = 0; i < trs.Length; i++)
+        foreach (Transform tr in m_trWheelsGroundCheck)
         {
-            Transform tr = trs[i];
             Debug.DrawRay(tr.position, -tr.up * this.m_fGroundCheckDistance, Color.yellow);
             if (Physics.Raycast(tr.position, -tr.up, this.m_fGroundCheckDistance, this.m_lmGround))
             {
