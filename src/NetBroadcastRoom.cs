@@ -57,7 +57,7 @@ public class NetBroadcastRoom : MonoBehaviour
 
 	public void Start()
 	{
-		this.networkManager = NetGameHosting.singleton;
+		networkManager = NetGameHosting.singleton;
 		// The host advertises and binds to this machine's own address on the local network.
 		networkManager.networkAddress = UnityEngine.Network.player.ipAddress;
 	}

@@ -54,7 +54,7 @@ public class NetGameHosting : NetworkLobbyManager
 
 		m_CurPlayers = 0;
 
-	    ClientScene.RegisterPrefab(this.m_RedCube); 
+	    ClientScene.RegisterPrefab(m_RedCube); 
 	}
 
 	public void CreateRoom ( string rRoomName, int NoOfPlayers)

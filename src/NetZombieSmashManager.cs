@@ -125,7 +125,7 @@ public class NetZombieSmashManager : NetworkBehaviour {
         RpcShowGameOver();
     }
 
-    [ServerAttribute]
+    [Server]
     private NetZombie GetZombie()
     {
         for (int i = 0; i < zombiePool.Count; ++i)
