@@ -29,9 +29,9 @@ public class Collectable : NetworkBehaviour {
 		if (m_isDestroyed)
 			return;
 
-        ZombieSmashController pship = collision.gameObject.GetComponentInParent<ZombieSmashController>();
+        ZombieSmashController smasher = collision.gameObject.GetComponentInParent<ZombieSmashController>();
 
-        pship.CmdKillZombie();
+        smasher.CmdKillZombie();
             
         DestroyCollectable();
     }

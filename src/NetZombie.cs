@@ -119,10 +119,10 @@ public class NetZombie : NetworkBehaviour
         this.CmdDie(0f);
 
         // Adding score to the player scoreboard for killing the zombie, when a player's car hit it
-        ZombieSmashController tempSmasher = collision.gameObject.GetComponentInParent<ZombieSmashController>();
-        if (tempSmasher != null)
+        ZombieSmashController smasher = collision.gameObject.GetComponentInParent<ZombieSmashController>();
+        if (smasher != null)
         {
-            tempSmasher.CmdKillZombie();
+            smasher.CmdKillZombie();
         }
 
         // Set after the kill is credited; CmdDie only checks isAlive, so the early return above is

@@ -59,9 +59,9 @@ public class NetZombieSmashManager : NetworkBehaviour {
     {
         PlayDeathFXAt = CmdPlayZombieDeathFXAt;
         deathFX = new List<ZombieDeathFX>(maxZombies/2);
-        ZombieDeathFX tmp = Instantiate(zombieDeathFX).GetComponent<ZombieDeathFX>();
-        deathFX.Add(tmp);
-        tmp.gameObject.SetActive(false);
+        ZombieDeathFX fx = Instantiate(zombieDeathFX).GetComponent<ZombieDeathFX>();
+        deathFX.Add(fx);
+        fx.gameObject.SetActive(false);
         if (isServer)
         {
             zombiePool = new List<NetZombie>(maxZombies);
@@ -97,12 +97,12 @@ public class NetZombieSmashManager : NetworkBehaviour {
         {
             Vector3 pos = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
             pos = m_trSpawnArea.TransformPoint(pos * .5f);
-            int pCar = Random.Range(0, m_arrCars.Count);
-            NetZombie obj = GetZombie();
-            obj.StartAt(pos, m_arrCars[pCar].transform);
+            int carIndex = Random.Range(0, m_arrCars.Count);
+            NetZombie zombie = GetZombie();
+            zombie.StartAt(pos, m_arrCars[carIndex].transform);
             yield return new WaitForSeconds(.2f);
-            obj.RpcSetVisual(true);
-            obj.StartCoroutine(obj.FollowPlayerCoroutine());
+            zombie.RpcSetVisual(true);
+            zombie.StartCoroutine(zombie.FollowPlayerCoroutine());
             yield return new WaitForSeconds(Random.Range(MIN_SPAWN, MAX_SPAWN));
         }
     }
@@ -141,12 +141,12 @@ public class NetZombieSmashManager : NetworkBehaviour {
     [Server]
     private NetZombie CreateZombie()
     {
-        NetZombie pTemp = Instantiate(m_objSpawnPrefab).GetComponent<NetZombie>();
-        zombiePool.Add(pTemp);
-        pTemp.transform.SetParent(m_trZombies, false);
-        NetworkServer.Spawn(pTemp.gameObject);
-        pTemp.SetZombieSpeed();
-        return pTemp;
+        NetZombie zombie = Instantiate(m_objSpawnPrefab).GetComponent<NetZombie>();
+        zombiePool.Add(zombie);
+        zombie.transform.SetParent(m_trZombies, false);
+        NetworkServer.Spawn(zombie.gameObject);
+        zombie.SetZombieSpeed();
+        return zombie;
     }
 
     #region Commands
@@ -184,17 +184,17 @@ public class NetZombieSmashManager : NetworkBehaviour {
         int position = 0;
         foreach (ZombieSmashController player in m_arrCars.OrderByDescending(x => x.m_nZombiesHit))
         {
-            GameObject pTemp = Instantiate(m_uiPlayerPrefab);
-            pTemp.transform.SetParent(m_uiContent.transform, false);
+            GameObject row = Instantiate(m_uiPlayerPrefab);
+            row.transform.SetParent(m_uiContent.transform, false);
 
-            pTemp.name = "Player" + position;
+            row.name = "Player" + position;
 
-            GameObject pChild = GameObject.Find(pTemp.name + "/Player");
+            GameObject pChild = GameObject.Find(row.name + "/Player");
             if (pChild != null)
             {
                 pChild.GetComponent<Text>().text = player.m_carController.m_rPlayerName;
             }
-            pChild = GameObject.Find(pTemp.name + "/Score");
+            pChild = GameObject.Find(row.name + "/Score");
             if (pChild != null)
             {
                pChild.GetComponent<Text>().text = player.m_nZombiesHit.ToString();
@@ -217,9 +217,9 @@ public class NetZombieSmashManager : NetworkBehaviour {
             return deathFX[deathFXindex];
         }
 
-        ZombieDeathFX tmp = Instantiate(zombieDeathFX).GetComponent<ZombieDeathFX>();
-        deathFX.Add(tmp);
+        ZombieDeathFX fx = Instantiate(zombieDeathFX).GetComponent<ZombieDeathFX>();
+        deathFX.Add(fx);
 
-        return tmp;
+        return fx;
     }
 }

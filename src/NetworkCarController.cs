@@ -146,16 +146,16 @@ public class NetworkCarController : NetworkBehaviour
             localVelX = Mathf.Abs(this.transform.InverseTransformDirection(this.m_rigidbody.velocity).x);
         }
 
-        for (int l = 0; l < this.m_psWheelDriftEffect.Length; l++)
+        for (int i = 0; i < this.m_psWheelDriftEffect.Length; i++)
         {
             // Drift smoke shows only when sliding sideways at 5 or more units per second.
             if (localVelX < 5f)
             {
-                this.m_psWheelDriftEffect[l].Stop();
+                this.m_psWheelDriftEffect[i].Stop();
             }
             else
             {
-                this.m_psWheelDriftEffect[l].Play();
+                this.m_psWheelDriftEffect[i].Play();
             }
         }
     }
