@@ -52,7 +52,7 @@ public class MultiplayerManager : MonoBehaviour {
 	/// Rows are named Row0, Row1 and so on, so their Name and Button children can be found by path.
 	/// The count starts again at 0 after DeleteAll.
 	/// </summary>
-	public void OnNewEntry(string RoomInfo, string IP, string port){
+	public void OnNewEntry(string roomName, string IP, string port){
 		GameObject rowChild = Instantiate(m_RowPrefab);
 		rowChild.transform.SetParent(m_Content.transform,false);
 		
@@ -62,7 +62,7 @@ public class MultiplayerManager : MonoBehaviour {
 		GameObject nameText = GameObject.Find (rowChild.name+"/Name");
 		if (nameText != null) {
 			Text txtName = nameText.GetComponent<Text>();
-			txtName.text = RoomInfo;
+			txtName.text = roomName;
 		}
 		
 		GameObject RoomInfoObject = GameObject.Find (rowChild.name+"/Button");

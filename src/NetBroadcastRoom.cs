@@ -181,7 +181,7 @@ public class NetBroadcastRoom : MonoBehaviour
 	bool StartAsServer()
 	{
 		byte error;
-		bool b = NetworkTransport.StartBroadcastDiscovery(
+		bool started = NetworkTransport.StartBroadcastDiscovery(
 			m_HostId,
 			m_BroadcastPort,
 			m_BroadcastKey,
@@ -192,7 +192,7 @@ public class NetBroadcastRoom : MonoBehaviour
 			m_BroadcastInterval,
 			out error);
 
-		if (!b)
+		if (!started)
 		{
 			Debug.LogError("Error while Starting Broadcast error: " + error);
 			return false;
