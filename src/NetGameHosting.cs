@@ -54,7 +54,7 @@ public class NetGameHosting : NetworkLobbyManager
 
 		m_CurPlayers = 0;
 
-	    ClientScene.RegisterPrefab(this.m_RedCube); 
+	    ClientScene.RegisterPrefab(m_RedCube); 
 	}
 
 	public void CreateRoom ( string rRoomName, int NoOfPlayers)
@@ -106,9 +106,7 @@ public class NetGameHosting : NetworkLobbyManager
 		
 		
 		// If there is no start position, the player spawns at the origin with no rotation.
-		GameObject myPlayer = (GameObject)(Instantiate(gamePlayerPrefab, pos, rot));
-
-		return myPlayer;
+		return Instantiate(gamePlayerPrefab, pos, rot);
 	} 
 
 	

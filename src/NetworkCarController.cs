@@ -146,16 +146,16 @@ public class NetworkCarController : NetworkBehaviour
             localVelX = Mathf.Abs(this.transform.InverseTransformDirection(this.m_rigidbody.velocity).x);
         }
 
-        for (int l = 0; l < this.m_psWheelDriftEffect.Length; l++)
+        for (int i = 0; i < this.m_psWheelDriftEffect.Length; i++)
         {
             // Drift smoke shows only when sliding sideways at 5 or more units per second.
             if (localVelX < 5f)
             {
-                this.m_psWheelDriftEffect[l].Stop();
+                this.m_psWheelDriftEffect[i].Stop();
             }
             else
             {
-                this.m_psWheelDriftEffect[l].Play();
+                this.m_psWheelDriftEffect[i].Play();
             }
         }
     }
@@ -187,13 +187,11 @@ public class NetworkCarController : NetworkBehaviour
 
     private bool IsGrounded()
     {
-        Transform[] trs = m_trWheelsGroundCheck;
         // One wheel probe hitting the ground layer is enough to count as grounded.
-        for (int i = 0; i < trs.Length; i++)
+        foreach (Transform tr in m_trWheelsGroundCheck)
         {
-            Transform tr = trs[i];
             Debug.DrawRay(tr.position, -tr.up * this.m_fGroundCheckDistance, Color.yellow);
-            if (Physics.Raycast(tr.position, -tr.up, this.m_fGroundCheckDistance, (int)this.m_lmGround))
+            if (Physics.Raycast(tr.position, -tr.up, this.m_fGroundCheckDistance, this.m_lmGround))
             {
                 return true;
             }
