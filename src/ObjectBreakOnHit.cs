@@ -95,7 +95,7 @@ public class ObjectBreakOnHit : MonoBehaviour {
             // the object twice.
             isExploded = true;
 
-            GameObject explode = Instantiate(explodeEffect, explodePosition.position, explodePosition.rotation) as GameObject;
+            GameObject explode = Instantiate(explodeEffect, explodePosition.position, explodePosition.rotation);
             var psExplode = explode.GetComponent<ParticleSystem>();
 
             // we adjust the speed of the effect depending of the velocity of the hit.

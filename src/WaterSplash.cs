@@ -16,7 +16,7 @@ public class WaterSplash : MonoBehaviour
 		{
             // Assumes the entering collider has a Rigidbody on itself or a parent.
             float v = c.GetComponentInParent<Rigidbody> ().velocity.magnitude;
-            GameObject g = Instantiate(splashEffect, c.transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject; //We use -90 on X so that it doesnt emit the particles through the horizontal plane
+            GameObject g = Instantiate(splashEffect, c.transform.position, Quaternion.Euler(-90, 0, 0)); //We use -90 on X so that it doesnt emit the particles through the horizontal plane
             // Particle speed scales with entry speed, so 20 against the normalised 10 doubles the
             // prefab speed.
             g.GetComponent<ParticleSystem>().startSpeed *= (v/normalisedVelocity); //We increase the speed property to show fast movement

@@ -128,7 +128,7 @@ public class AmbientController : MonoBehaviour {
 		ambientType = (AmbientType)index;
 
 		// The rain effect is created once and stopped; SetRain starts and stops it later.
-		GameObject instantiateRainEffect = Instantiate(rainEffectPrefab) as GameObject;
+		GameObject instantiateRainEffect = Instantiate(rainEffectPrefab);
 		psRainEffect = instantiateRainEffect.GetComponent<ParticleSystem>();
 		psRainEffect.Stop ();
 
